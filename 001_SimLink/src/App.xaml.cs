@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace SimLink
+{
+    public partial class App : Application
+    {
+    }
+}

@@ -1,0 +1,14 @@
+namespace DaltaRix.SimulatorDiscovery
+{
+    /// <summary>
+    /// How a simulator was found on the network.
+    /// </summary>
+    public enum DetectionSourceEnum
+    {
+        ManualIP,
+        MDNS,
+        AliveData,
+        COM,
+        BLE
+    }
+}

@@ -1,0 +1,173 @@
+using Lleap.Ui.Base.Bases;
+using System;
+using System.Collections.Generic;
+using System.Threading;
+
+namespace DaltaRix.Tools
+{
+	/// <summary>
+	/// Process-wide single worker thread that runs queued items in order and posts each completion
+	/// callback to the UI thread.
+	/// </summary>
+	public class BackgroundThread : PropertyChangedBase
+	{
+		private static BackgroundThread instance;
+		Thread thread;
+		bool stop;
+
+		public static BackgroundThread Instance
+		{
+			// Lazy creation is not locked, so the first access should come from one thread.
+			get
+			{
+				if (instance == null)
+					instance = new BackgroundThread();
+
+				return instance;
+			}
+		}
+
+		private class WorkerItem
+		{
+			public Action<CancellationToken> Run { get; set; }
+			public Action<bool, Exception> Done { get; set; }
+		}
+
+		Queue<WorkerItem> workerItems = new Queue<WorkerItem>();
+		readonly object locker = new object();
+		CancellationTokenSource cancellationTokenSource = new CancellationTokenSource();
+
+		private BackgroundThread()
+		{
+		}
+
+		void EnsureStarted()
+		{
+			if (thread == null || !thread.IsAlive)
+			{
+				Log.Info("Starting background thread");
+				thread = new Thread(Run)
+				{
+					IsBackground = true,
+					Name = "BackgroundThread"
+				};
+
+				// STA apartment lets step work create COM or UI objects on this thread.
+				thread.SetApartmentState(ApartmentState.STA);
+				thread.Start();
+			}
+		}
+
+		public void Cancel()
+		{
+			if (!IsRunning)
+			{
+				return;
+			}
+
+			Log.Info("Canceling running background thread");
+			// Only the token of the item now running is cancelled; queued items later get a fresh
+			// source.
+			cancellationTokenSource.Cancel();
+		}
+		
+		public void Stop()
+		{
+			Log.Info("Stopping background thread");
+			// The loop exits only once the queue is empty, then resets stop so a later Enqueue can
+			// start a new thread.
+			stop = true;
+			Cancel();
+		}
+
+		private void RunOnUIThead(Action<bool, Exception> action, bool canceled, Exception ex)
+		{
+			Tools.RunOnUIThead(action, canceled, ex);
+		}
+
+		private void Run()
+		{
+			Tools.UpdateUICulture();
+			Log.Info("Background thread started");
+			while (true)
+			{
+				WorkerItem workerItem = null;
+				bool canceled = false;
+				Exception exException = null;
+
+				try
+				{
+					lock (locker)
+					{
+						while (workerItems.Count == 0)
+						{
+							if (stop)
+							{
+								Log.Info("Background thread stopped");
+								stop = false;
+								return;
+							}
+
+							// The one-second wait lets the loop notice stop even without a pulse.
+							Monitor.Wait(locker, 1000);
+						}
+
+						workerItem = workerItems.Dequeue();
+					}
+
+					// Set outside the lock; listeners see true before the item's own token exists.
+					IsRunning = true;
+					cancellationTokenSource = new CancellationTokenSource();
+					workerItem.Run(cancellationTokenSource.Token);
+				}
+				catch (OperationCanceledException)
+				{
+					canceled = true;
+					Log.Info("BackgroundThread.Run() was canceled.");
+				}
+				catch (Exception ex)
+				{
+					exException = ex;
+					Log.Info(ex, "BackgroundThread.Run() exception in worker function");
+				}
+
+				try
+				{
+					// IsRunning goes false before Done is posted, so the callback can enqueue new
+					// work or navigate.
+					IsRunning = false;
+					if (workerItem != null && workerItem.Done != null)
+					{
+						RunOnUIThead(workerItem.Done, canceled, exException);
+					}
+				}
+				catch (Exception ex)
+				{
+					Log.Info(ex, "BackgroundThread.Run() exception in done function");
+				}
+			}
+		}
+		
+		public void Enqueue(Action<CancellationToken> run, Action<bool, Exception> done)
+		{
+			EnsureStarted();
+			lock (locker)
+			{
+				workerItems.Enqueue(new WorkerItem { Run = run, Done = done });
+				Monitor.Pulse(locker);
+			}
+		}
+
+		private bool isRunning;
+		public bool IsRunning
+		{
+			get => isRunning;
+			set
+			{
+				if (isRunning == value) { return; }
+				isRunning = value;
+				NotifyPropertyChanged(() => IsRunning);
+			}
+		}
+	}
+}
