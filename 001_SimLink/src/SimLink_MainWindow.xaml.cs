@@ -151,7 +151,7 @@ namespace SimLink
             BRADATOPacketSizeTB.Text = screenCaptureService.InitializePacketSize();
             bradatoService = new BRADATOService();
             string bradatoIPAddress = screenCaptureService.GetURL(BRADATOServerAddressTB.Text);
-            bradatoService.ETCIPAddress = bradatoIPAddress;
+            bradatoService.ETCIPAddress = bradatoIPAddress ?? "";
 
             try
             {
@@ -815,7 +815,7 @@ namespace SimLink
         {
             string hostAddress = screenCaptureService.GetURL(BRADATOServerAddressTB.Text);
             string BRADATOServerStreamingDestinationAddress = screenCaptureService.GetURL(BRADATOServerAddressTB.Text, true);
-            bradatoService.ETCIPAddress = hostAddress;
+            bradatoService.ETCIPAddress = hostAddress ?? "";
 
             try
             {
@@ -831,7 +831,7 @@ namespace SimLink
                         if (screenCaptureService.InitializeAddress() != this.BRADATOServerAddressTB.Text)
                         {
                             this.bradatoService.ETCIPAddress = this.BRADATOServerAddressTB.Text;
-                            RegistryKey rkey = Registry.CurrentUser.OpenSubKey("SOFTWARE\\GartaRel", true);
+                            RegistryKey rkey = Registry.CurrentUser.OpenSubKey("SOFTWARE\\KbPort", true);
                             rkey?.SetValue("ETCIPAddress", this.BRADATOServerAddressTB.Text);
                         }
                     }
@@ -1873,7 +1873,7 @@ namespace SimLink
                 // streaming restarts ffmpeg so it takes effect.
                 if (int.Parse(screenCaptureService.InitializePacketSize()) != packetSize)
                 {
-                    RegistryKey rkey = Registry.CurrentUser.OpenSubKey("SOFTWARE\\GartaRel", true);
+                    RegistryKey rkey = Registry.CurrentUser.OpenSubKey("SOFTWARE\\KbPort", true);
                     rkey?.SetValue("PacketSize", packetSize.ToString());
                 }
 
@@ -1916,7 +1916,7 @@ namespace SimLink
 
             try
             {
-                DaltaRix.Startup.SelectSimulatorWindow selectSimulatorWindow = new DaltaRix.Startup.SelectSimulatorWindow();
+                DaltaRix.Startup.SelectSimulatorWindow selectSimulatorWindow = new DaltaRix.Startup.SelectSimulatorWindow(new Lleap.EventHub.Handler.Services.LleapEventHubHandler.LleapEventHubHandlerService());
                 selectSimulatorWindow.ShowDialog();
                 if (selectSimulatorWindow.Simulator != null && selectSimulatorWindow.Simulator.CanConnect)
                 {

@@ -1,0 +1,41 @@
+// Stand-in for the simulator maker's SDK (not served by any registry): the kinds of simulator.
+namespace LaerdalSimulatorAPI
+{
+    public enum ManikinNameEnum
+    {
+        SimMan3G,
+        Trauma,
+        TraumaWithMystic2,
+        SimManEssential,
+        SimManEssentialBleeding,
+        SimManClassic,
+        SimMomG1,
+        SimMomG1NoDelivery,
+        SimMomG1WithDelivery,
+        SimJuniorG1,
+        SimBabyG1,
+        SimNewBClassic,
+        ALSSim,
+        SimManALS,
+        Compulsion,
+        CompulsionAdvanced,
+        CompulsionAdult,
+        NursingAnne,
+        NursingKelly,
+        NursingKid,
+        NursingBaby,
+        PrematureAnne,
+        RAManikin,
+        RAAdvancedSkillTrainer,
+        SoundsTrainer,
+        BPTrainer,
+        ECGTrainer,
+        SP,
+        TaskTrainer,
+        Sim_Baby,
+        Sim_NewB,
+        Sim_Nursing_Anne,
+        SimNewBRAQCPR2,
+        Unknown
+    }
+}
