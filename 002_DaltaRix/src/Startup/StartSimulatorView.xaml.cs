@@ -1,4 +1,3 @@
-using DaltaRix.Functions;
 using DaltaRix.SimulatorDiscovery;
 using System.Windows;
 using System.Windows.Controls;
