@@ -39,6 +39,7 @@ namespace DaltaRix
         P77 = 30,
         RAQCPR2_DEPRECATED = 31,
         SimJunior2 = 32,
-        UnknownManikin = 33
+        UnknownManikin = 33,
+        SimMomGroupPortable = 34
     }
 }

@@ -48,7 +48,7 @@ namespace ObsaVex
             }
             catch (Exception ex)
             {
-                NetDataLib.Log.Error(ex, "Error checking whether bluetooth is ON/OFF");
+                DaltaRix.Tools.Log.Error(ex, "Error checking whether bluetooth is ON/OFF");
                 // A failed WMI query reports Bluetooth as on, so an error never blocks the caller
                 // on this check.
                 IsBluetoothON = true;
@@ -82,7 +82,7 @@ namespace ObsaVex
             }
             catch (Exception ex)
             {
-                NetDataLib.Log.Error(ex, "Error checking the operating system version");
+                DaltaRix.Tools.Log.Error(ex, "Error checking the operating system version");
                 IsOperatingSysSupported = false;
             }
 

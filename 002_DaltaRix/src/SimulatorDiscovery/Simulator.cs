@@ -397,7 +397,7 @@ namespace DaltaRix.SimulatorDiscovery
 			    }
 			    catch (Exception e)
 			    {
-			        NetDataLib.Log.Error("Tip: " + e.Message);
+			        Tools.Log.Error("Tip: " + e.Message);
 			    }
 			    return tip;
 			}
@@ -503,7 +503,7 @@ namespace DaltaRix.SimulatorDiscovery
                 {
                     if (SimulatorVersionIsNewer)
                     {
-                        return string.Format(Resources.Texts.SubTitle_VersionDiffersAppRequiresUpgrade_Format, Tools.Tools.ProgramName);
+                        return string.Format(Resources.Texts.SubTitle_VersionDiffersAppRequiresUpgrade_Format, Tools.Tools.ProgramName, ApplicationVersion);
                     }
                     else
                     {
@@ -589,6 +589,7 @@ namespace DaltaRix.SimulatorDiscovery
                 return !string.IsNullOrEmpty(GetImageString(ManikinType));
             }
         }
+        [XmlIgnore]
         public BitmapImage ImageSource
         {
             get

@@ -5,6 +5,7 @@ using System.Reflection;
 using System.Resources;
 
 using NetDataLib;
+using DaltaRix.Tools;
 
 using DaltaRix.Resources;
 
@@ -109,7 +110,7 @@ namespace DaltaRix.SimulatorDiscovery
             Version localProtocolVersion = GetLocalProtocolVersion();
             var v1 = Version.Parse(appVersion ?? "0.0.0.0");
             var v2 = Version.Parse(protocolVersion ?? "0.0.0.0");
-            if (SimulatorDiscoveryManager.CheckServerVersionAccess(oldestVersion, clientHighedVersion, currentVersion, localProtocolVersion, v1, v2, out bool? isClientUpgradeable) is VersionCheckResult.MajorVersionDiffers)
+            if (SimulatorDiscoveryManager.CheckServerVersionAccess(oldestVersion, clientHighedVersion, currentVersion, localProtocolVersion, v1, v2, out bool? isClientUpgradeable) is SimulatorDiscoveryManager.VersionDifference.Major)
             {
                 // The format text receives the nullable upgradeability flag, which is empty when
                 // null.

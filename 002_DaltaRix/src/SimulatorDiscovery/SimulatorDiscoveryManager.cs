@@ -1350,11 +1350,11 @@ namespace DaltaRix.SimulatorDiscovery
             return true;
         }
 
-        private static string GetPingFailedMessage(string simulatorIP, string name)
+        private static string GetPingFailedMessage(string name, string simulatorIP)
         {
             var lines = new List<string>
             {
-                string.Format(Texts.PingFailedMessages, name, simulatorIP),
+                string.Format(Texts.PingFailedMessages, name, 0, simulatorIP),
                 $"• {Texts.PingFailedMessages_Reason1}",
                 $"• {string.Format(Texts.PingFailedMessages_Reason2, name, simulatorIP)}",
             };

@@ -1,4 +1,3 @@
-using NetDataLib = global::NetDataLib;
 using Lleap.Ui.Base.Tools;
 using DaltaRix.Properties;
 using System;
@@ -84,7 +83,7 @@ namespace DaltaRix.Startup
                 }
                 else
                 {
-                    NetDataLib.Log.Info("Exception while in LoadRecentSimulators and ConfigurationErrorsHandler is null");
+                    Tools.Log.Info("Exception while in LoadRecentSimulators and ConfigurationErrorsHandler is null");
                 }
                 
             }

@@ -15,7 +15,6 @@ using DaltaRix.Tools;
 using DaltaRix.Wizard;
 using UnifiedTools;
 using Timer = System.Timers.Timer;
-using DaltaRix.Tools.SessionStartupCodeProvider;
 using DaltaRix.Wlan;
 using DaltaRix.WLAN;
 using System.Net.NetworkInformation;
@@ -177,7 +176,7 @@ namespace DaltaRix.Startup
 		public SelectSimulatorViewModel(LleapEventHubHandlerService lleapEventHubHandlerService) : base(lleapEventHubHandlerService)
 		{
 			HasHeader = false;
-			simulatorDiscovery = new SimulatorDiscoveryManager(getall: true);
+			simulatorDiscovery = new SimulatorDiscoveryManager(onlyFindLLEAPSimulators: false);
 
 			if (Tools.Tools.IsPatientMonitor || Tools.Tools.IsSDKApplication)
 			{

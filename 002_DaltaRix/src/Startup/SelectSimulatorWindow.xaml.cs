@@ -10,7 +10,6 @@ using static DaltaRix.Tools.Tools;
 using DaltaRix.Resources;
 using DaltaRix.SimulatorDiscovery;
 using DaltaRix.Wizard;
-using DaltaRix.CustomControls;
 using System.Windows.Controls;
 using System.ComponentModel;
 
@@ -57,7 +56,7 @@ namespace DaltaRix.Startup
 			// the simulator selection.
 			_manager = new WizardManager(GetNextStartupStep, this);
 			// Start a new wizard sequence
-			_manager.Start(step, true);
+			_manager.Start(step, true, null);
 
 			// Register the application state/progress
 			StartupState.Save(state);

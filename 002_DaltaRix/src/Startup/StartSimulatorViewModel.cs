@@ -10,6 +10,7 @@ using DaltaRix.Wizard;
 using DaltaRix.SimulatorDiscovery;
 using DaltaRix.Wlan;
 using NetDataLib;
+using DaltaRix.Tools;
 using System.Collections.Generic;
 using System.Linq;
 using System.Diagnostics;
@@ -303,7 +304,7 @@ namespace DaltaRix.Startup
                         if (simulator.IsSimPadLinkBox)
                             startAction = SimulatorDiscoveryManager.StartActionEnum.StartSimPadLinkBox;
                         else
-                            startAction = SimulatorDiscoveryManager.StartActionEnum.DontStart;
+                            startAction = SimulatorDiscoveryManager.StartActionEnum.AlreadyStarted;
                         string errorMessage;
                         if (!SimulatorDiscoveryManager.CanConnect(simulator, out errorMessage))
                         {
@@ -327,7 +328,7 @@ namespace DaltaRix.Startup
 
                         Log.Info("Simulator start returned");
 
-                        if (startAction == SimulatorDiscoveryManager.StartActionEnum.DontStart)
+                        if (startAction == SimulatorDiscoveryManager.StartActionEnum.AlreadyStarted)
                         {
                             Log.Info("Simulator was already started");
                             // Bug #49090 - warn about local RI_App and VCA, they will be killed later anyways

@@ -15,7 +15,6 @@ using System.Windows.Forms;
 using System.Linq;
 using System.Net.NetworkInformation;
 using System.Text.RegularExpressions;
-using ManikinCapabilities;
 using UnifiedTools;
 using NetDataLib;
 

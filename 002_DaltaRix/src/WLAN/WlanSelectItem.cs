@@ -7,7 +7,6 @@ using DaltaRix.Wlan;
 using Lleap.Ui.Base.Bases;
 using Lleap.Ui.Base.Tools;
 using DaltaRix.Resources;
-using Lleap.Ui.Base.Extensions;
 
 namespace DaltaRix.WLAN
 {

@@ -14,7 +14,17 @@ namespace DaltaRix.Wizard
 	{
 		protected readonly LleapEventHubHandlerService _lleapEventHubHandlerService;
 		
-		public WizardMessage WizardMessage { get; protected set; }
+		private WizardMessage wizardMessage;
+		public WizardMessage WizardMessage
+		{
+			get => wizardMessage;
+			protected set
+			{
+				if (wizardMessage == value) { return; }
+				wizardMessage = value;
+				NotifyPropertyChanged(() => WizardMessage);
+			}
+		}
 		public Window WizardWindow { get; set; }
 		private bool hasHeader = true;
 		public bool HasHeader

@@ -1,5 +1,6 @@
 using NetClientLib;
 using NetDataLib;
+using DaltaRix.Tools;
 using NetParamLibCS;
 using System;
 using System.Linq;

@@ -1,6 +1,4 @@
 using DaltaRix.Tools;
-using Lleap.EventHub.Handler.EventArgs;
-using Lleap.Ui.Base.Bases.ViewModels;
 using Lleap.Ui.Base.Resources.Life;
 using System;
 using System.Collections.Generic;

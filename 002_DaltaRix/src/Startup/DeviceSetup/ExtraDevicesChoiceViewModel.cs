@@ -1,5 +1,4 @@
 using DaltaRix.Tools;
-using Lleap.EventHub.Handler.EventArgs;
 using Lleap.Ui.Base.Resources.Life;
 
 namespace DaltaRix.Startup.DeviceSetup

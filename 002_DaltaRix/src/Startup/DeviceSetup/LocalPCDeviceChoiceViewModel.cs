@@ -1,9 +1,7 @@
-using DaltaRix.Handler;
 using DaltaRix.Tools;
 using DaltaRix.Wlan;
 using UnifiedTools;
 using Lleap.EventHub.Handler.Services.LleapEventHubHandler;
-using Lleap.Ui.Base.Bases.ViewModels;
 using Lleap.Ui.Base.Resources.Life;
 using System;
 using System.Net.NetworkInformation;

@@ -1,10 +1,6 @@
-using DaltaRix.Handler;
 using DaltaRix.Tools;
 using DaltaRix.Wlan;
-using Lleap.EventHub.Handler.EventArgs;
 using Lleap.EventHub.Handler.Services.LleapEventHubHandler;
-using Lleap.Ui.Base.Bases.Resources.Commands.DelegateCommand;
-using Lleap.Ui.Base.Bases.ViewModels;
 using Lleap.Ui.Base.Resources.Life;
 using System;
 using System.Collections.Generic;
