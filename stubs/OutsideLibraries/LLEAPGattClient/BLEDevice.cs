@@ -5,7 +5,7 @@ namespace LLEAPGattClient
     public class BLEDevice
     {
         /// <summary>
-        /// The product IDs the callers name. LinkboxPlus is 0x000f0000, the value the callers compare against.
+        /// The product IDs the callers name. The last one is 0x000f0000, the value the callers compare against.
         /// </summary>
         public enum BluetoothProductID
         {

@@ -6,6 +6,9 @@ namespace Lleap.Ui.Base.Bases.Windows
 {
     public class LleapBaseWindow : Window
     {
+        /// <summary>
+        /// The XAML compiler needs it: the windows' XAML names its root element.
+        /// </summary>
         public LleapBaseWindow()
         {
         }
