@@ -62,7 +62,7 @@ namespace DaltaRix.Wlan
             var list = new List<WlanReconnect>();
             foreach (var networkInterface in WlanTools.GetWirelessInterfaces())
             {
-                var ssid = WlanClient.GetConnectedSsid(networkInterface.Id);
+                var ssid = WlanTools.GetCurrentlyConnectedSSID(networkInterface);
                 if (ssid != null)
                 {
                     list.Add(new WlanReconnect { InterfaceId = networkInterface.Id, Ssid = ssid });
