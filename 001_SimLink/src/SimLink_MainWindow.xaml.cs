@@ -1019,7 +1019,7 @@ namespace SimLink
         /// <summary>
         /// Window hook for WM_COPYDATA messages sent by other simulator software. dwData picks the
         /// command: 1 software started, 2 stopped, 3 log text, 4 new session, 5 end session, any
-        /// other value is logged. lpData is read as an ANSI string.
+        /// other value is logged. lpData is read as cbData ANSI bytes.
         /// </summary>
         private IntPtr WndProc(IntPtr hwnd, int msg, IntPtr wParam, IntPtr lParam, ref bool handled)
         {
@@ -1027,7 +1027,7 @@ namespace SimLink
             {
                 Win32.COPYDATASTRUCT cds = Marshal.PtrToStructure<Win32.COPYDATASTRUCT>(lParam);
                 int copyDataID = (int)cds.dwData;
-                string copyDataString = Marshal.PtrToStringAnsi(cds.lpData);
+                string copyDataString = Marshal.PtrToStringAnsi(cds.lpData, cds.cbData);
 
                 switch (copyDataID)
                 {

@@ -952,10 +952,11 @@ namespace DaltaRix.SimulatorDiscovery
         }
 
         /// <summary>
-        /// This blocks on the async meta request through .Result. IP must parse, or IPAddress.Parse
-        /// throws. When no meta API answers, connecting is disabled and nothing else changes.
+        /// This blocks on the async meta request through .Result. The address is the one
+        /// GetWCFSapsServiceUri chose, also for a host name entered by hand, whose IP stays empty.
+        /// When no meta API answers, connecting is disabled and nothing else changes.
         /// </summary>
-        public void RequestSimulatorInformation()
+        public void RequestSimulatorInformation(IPAddress address)
         {
             var api = new SimulatorMetaApi(new ISimulatorMetaApi[]
                  {
@@ -967,7 +968,7 @@ namespace DaltaRix.SimulatorDiscovery
 
             // With two APIs, the 3G one is always included. The second depends on whether this is
             // the patient monitor.
-            var result = api.RequestSimulatorMetaInfoAsync(IPAddress.Parse(IP)).Result;
+            var result = api.RequestSimulatorMetaInfoAsync(address).Result;
 
             if (result == null)
             {

@@ -300,7 +300,7 @@ namespace DaltaRix.Startup
                     // is treated as already running.
                     if (simulator.ManikinType == ManikinNameEnum.UnknownManikin || simulator.ManualItem)
                     {
-                        simulator.RequestSimulatorInformation();
+                        simulator.RequestSimulatorInformation(realLocalIPAddress);
                         if (simulator.IsSimPadLinkBox)
                             startAction = SimulatorDiscoveryManager.StartActionEnum.StartSimPadLinkBox;
                         else
