@@ -1,31 +1,47 @@
 // Stand-in for the simulator maker's SDK (not served by any registry): the manikin that Tools.CreateManikin
-// hands out. The simulation engine it would talk to is a host program that is not rebuilt, so it never
-// connects, lists no clients and discovers nothing; its parameters are kept in memory.
+// hands out. The simulation engine it talks to is a host program that is not rebuilt: here it is the engine
+// stand-in (stubs/SimulationEngine). Its parameters are kept in memory and take the changes the engine sends;
+// engines are discovered over mDNS (_simse._tcp).
+using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Globalization;
 using System.Linq;
+using MDNSServices;
+using NetClientLib;
 
 namespace LaerdalSimulatorAPI
 {
     internal class InMemoryManikin : IManikin
     {
         private readonly Dictionary<string, InMemoryParameter> parameters = new Dictionary<string, InMemoryParameter>();
+        private EngineConnection connection;
+        private BonjourResolver resolver;
 
         public bool IsConnected
         {
-            get { return false; }
+            get { return connection?.IsConnected ?? false; }
         }
 
         /// <summary>
-        /// No simulation engine runs here to answer, so connecting always fails.
+        /// Connects to the engine at that address: false when none answers.
         /// </summary>
         public bool Connect(string ipAddress)
         {
-            return false;
+            EngineConnection opened = EngineConnection.Open(ipAddress, EngineConnection.DefaultPort);
+            if (opened == null)
+            {
+                return false;
+            }
+            opened.Changed += Apply;
+            connection = opened;
+            return true;
         }
 
         public void Disconnect()
         {
+            connection?.Close();
+            connection = null;
         }
 
         public bool CheckConnection()
@@ -35,12 +51,19 @@ namespace LaerdalSimulatorAPI
 
         public string[] GetClientList()
         {
-            return new string[0];
+            string reply = connection?.Ask("clients");
+            return reply != null && reply.StartsWith("clients ")
+                ? reply.Substring("clients ".Length).Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries)
+                : new string[0];
         }
 
         public ManikinNameEnum GetManikinType()
         {
-            return ManikinNameEnum.Unknown;
+            string reply = connection?.Ask("type");
+            ManikinNameEnum type;
+            return reply != null && reply.StartsWith("type ") && Enum.TryParse(reply.Substring("type ".Length), out type)
+                ? type
+                : ManikinNameEnum.Unknown;
         }
 
         /// <summary>
@@ -70,6 +93,29 @@ namespace LaerdalSimulatorAPI
             }
         }
 
+        /// <summary>
+        /// Takes a change sent by the engine; one for a parameter not asked for yet, or whose type does not fit its
+        /// text, is left out.
+        /// </summary>
+        private void Apply(string name, string text)
+        {
+            lock (parameters)
+            {
+                InMemoryParameter parameter;
+                try
+                {
+                    if (parameters.TryGetValue(name, out parameter))
+                    {
+                        parameter.Apply(text);
+                    }
+                }
+                catch (Exception)
+                {
+                    // Not of the parameter's type.
+                }
+            }
+        }
+
         public void ProcessDataFromServer()
         {
             List<InMemoryParameter> changed;
@@ -85,15 +131,28 @@ namespace LaerdalSimulatorAPI
 
         public void StartDiscovery()
         {
+            StopDiscovery();
+            resolver = new BonjourResolver(new List<string> { "_simse._tcp" });
+            resolver.Connect();
         }
 
         public void StopDiscovery()
         {
+            resolver?.Disconnect();
+            resolver = null;
         }
 
+        /// <summary>
+        /// Each engine found: its computer name (the service instance's name up to ';') and addresses.
+        /// </summary>
         public IEnumerable<ManikinInfo> GetDiscoveryList()
         {
-            return new ManikinInfo[0];
+            IEnumerable<MDNSServiceItem> found = resolver?.GetServiceList().Values ?? Enumerable.Empty<MDNSServiceItem>();
+            return found.Select(service => new ManikinInfo
+            {
+                ComputerName = service.FullName.Split(';', '.')[0],
+                AddressList = service.Addresses.Select(location => Tuple.Create(location.IPAddress)).ToList()
+            }).ToList();
         }
     }
 
@@ -124,6 +183,11 @@ namespace LaerdalSimulatorAPI
             }
         }
 
+        /// <summary>
+        /// Sets the value from the text of a change the engine sent.
+        /// </summary>
+        internal abstract void Apply(string text);
+
         internal void RaiseValueChanged()
         {
             ValueChanged?.Invoke(this, new PropertyChangedEventArgs("Value"));
@@ -146,6 +210,11 @@ namespace LaerdalSimulatorAPI
                 }
             }
         }
+
+        internal override void Apply(string text)
+        {
+            Value = (T)Convert.ChangeType(text, typeof(T), CultureInfo.InvariantCulture);
+        }
     }
 
     internal class AppEventBool : InMemoryParameter, IParameterAppEventBool
@@ -159,6 +228,15 @@ namespace LaerdalSimulatorAPI
                 Value = true;
                 MarkChanged();
             }
+        }
+
+        /// <summary>
+        /// Each event the engine sends is raised, also with the value it already had.
+        /// </summary>
+        internal override void Apply(string text)
+        {
+            Value = bool.Parse(text);
+            MarkChanged();
         }
     }
 }

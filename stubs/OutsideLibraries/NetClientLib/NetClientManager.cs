@@ -1,6 +1,7 @@
 // Stand-in for the maker's NetClientLib library (its client manager): the client connection to a simulation engine's
-// service, and the engine-side mDNS browsing. No simulation engine is behind it here, so it never connects and
-// finds nothing.
+// service, and the engine-side mDNS browsing. It connects to the engine stand-in (stubs/SimulationEngine); the
+// engine-side browsing finds nothing.
+using System;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -38,21 +39,36 @@ namespace NetClientLib
             return sInstance;
         }
 
+        private EngineConnection connection;
+
         public bool IsConnected()
         {
-            return false;
+            return connection?.IsConnected ?? false;
         }
 
         /// <summary>
-        /// No engine answers here: false. (The meaning of the two unnamed arguments is not known from the callers.)
+        /// Connects to the host and port of the service address: true when an engine answers there. (The meaning of
+        /// the two unnamed arguments is not known from the callers.)
         /// </summary>
         public bool startClient(string serviceUri, string dataTargetUri, ClientType clientType, FormatterType formatterType, bool mcbApp, bool option, int value, string certificateName)
         {
-            return false;
+            Uri uri;
+            connection = Uri.TryCreate(serviceUri, UriKind.Absolute, out uri) ? EngineConnection.Open(uri.Host, uri.Port) : null;
+            return connection != null;
         }
 
         public void stopClient()
         {
+            connection?.Close();
+            connection = null;
+        }
+
+        /// <summary>
+        /// The connected engine's reply to the request, or null.
+        /// </summary>
+        internal string Ask(string request)
+        {
+            return connection?.Ask(request);
         }
 
         public IEnumerable<MDNSDiscoveryItem> UpdateMDNSDiscovery(bool enable)

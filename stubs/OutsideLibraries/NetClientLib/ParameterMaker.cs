@@ -1,5 +1,6 @@
-// Stand-in for the maker's NetClientLib library (its parameter maker): parameters mirrored from a connected simulation
-// engine. No engine is connected here, so there is nothing to mirror.
+// Stand-in for the maker's NetClientLib library (its parameter maker): parameters mirrored from the simulation engine
+// that NetClientManager is connected to.
+using System.Globalization;
 using NetParamLibCS;
 
 namespace NetClientLib
@@ -14,11 +15,28 @@ namespace NetClientLib
         }
 
         /// <summary>
-        /// No server to mirror: null.
+        /// The engine's value of the parameter, as a ParameterDocValue of int, bool or string, whichever its text
+        /// reads as; null when nothing is connected or the engine has no such parameter.
         /// </summary>
         public object createServerMirrorParameter(string path, string name, ParameterType type, SendBehavior sendBehavior)
         {
-            return null;
+            string reply = NetClientManager.sGet().Ask("get " + name);
+            if (reply == null || !reply.StartsWith("value "))
+            {
+                return null;
+            }
+            string text = reply.Substring("value ".Length);
+            int number;
+            bool flag;
+            if (int.TryParse(text, NumberStyles.Integer, CultureInfo.InvariantCulture, out number))
+            {
+                return new ParameterDocValue<int> { paramValue = number };
+            }
+            if (bool.TryParse(text, out flag))
+            {
+                return new ParameterDocValue<bool> { paramValue = flag };
+            }
+            return new ParameterDocValue<string> { paramValue = text };
         }
     }
 }
