@@ -51,19 +51,14 @@ namespace LaerdalSimulatorAPI
 
         public string[] GetClientList()
         {
-            string reply = connection?.Ask("clients");
-            return reply != null && reply.StartsWith("clients ")
-                ? reply.Substring("clients ".Length).Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries)
-                : new string[0];
+            return connection?.Ask("clients", "clients")?.Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries) ?? new string[0];
         }
 
         public ManikinNameEnum GetManikinType()
         {
-            string reply = connection?.Ask("type");
+            string name = connection?.Ask("type", "type");
             ManikinNameEnum type;
-            return reply != null && reply.StartsWith("type ") && Enum.TryParse(reply.Substring("type ".Length), out type)
-                ? type
-                : ManikinNameEnum.Unknown;
+            return name != null && Enum.TryParse(name, out type) ? type : ManikinNameEnum.Unknown;
         }
 
         /// <summary>

@@ -65,9 +65,10 @@ namespace NetClientLib
         }
 
         /// <summary>
-        /// Sends one request and answers the engine's reply, or null when it does not come.
+        /// Sends one request and answers the text of the engine's reply after its first word, or null when the reply
+        /// does not come or starts with another word.
         /// </summary>
-        public string Ask(string request)
+        public string Ask(string request, string replyWord)
         {
             lock (writer)
             {
@@ -75,7 +76,7 @@ namespace NetClientLib
                 {
                     writer.WriteLine(request);
                     string reply;
-                    return replies.TryTake(out reply, TimeoutMs) ? reply : null;
+                    return replies.TryTake(out reply, TimeoutMs) && reply.StartsWith(replyWord + " ") ? reply.Substring(replyWord.Length + 1) : null;
                 }
                 catch (Exception)
                 {

@@ -64,11 +64,11 @@ namespace NetClientLib
         }
 
         /// <summary>
-        /// The connected engine's reply to the request, or null.
+        /// The connected engine's reply to the request (see EngineConnection.Ask), or null.
         /// </summary>
-        internal string Ask(string request)
+        internal string Ask(string request, string replyWord)
         {
-            return connection?.Ask(request);
+            return connection?.Ask(request, replyWord);
         }
 
         public IEnumerable<MDNSDiscoveryItem> UpdateMDNSDiscovery(bool enable)

@@ -20,12 +20,11 @@ namespace NetClientLib
         /// </summary>
         public object createServerMirrorParameter(string path, string name, ParameterType type, SendBehavior sendBehavior)
         {
-            string reply = NetClientManager.sGet().Ask("get " + name);
-            if (reply == null || !reply.StartsWith("value "))
+            string text = NetClientManager.sGet().Ask("get " + name, "value");
+            if (text == null)
             {
                 return null;
             }
-            string text = reply.Substring("value ".Length);
             int number;
             bool flag;
             if (int.TryParse(text, NumberStyles.Integer, CultureInfo.InvariantCulture, out number))
