@@ -1278,18 +1278,16 @@ namespace SimLink
             XmlNodeList eventList = doc.GetElementsByTagName("Event");
             if (eventList.Count > 0)
             {
-                // GetNamedItem returns null for a missing attribute, so a missing EventId throws
-                // here rather than reaching the null check below.
-                string eventId = eventList[0].Attributes.GetNamedItem("EventId").Value;
+                string eventId = eventList[0].Attributes.GetNamedItem("EventId")?.Value;
                 if (eventId == null)
                     return false;
 
                 eventText = Translation.TranslateEvent(eventId, null);
 
-                XmlNode eventValueNode = eventList[0];
-                if (eventValueNode.Name == "EventValue")
+                XmlNode eventValueNode = FindNode(eventList[0].ChildNodes, "EventValue");
+                if (eventValueNode != null)
                 {
-                    string eventValue = Translation.TranslateEventValue(eventId, eventValueNode.Value);
+                    string eventValue = Translation.TranslateEventValue(eventId, eventValueNode.InnerText);
                     if (eventValue != "")
                         eventText += " = " + eventValue;
                 }
@@ -1300,10 +1298,10 @@ namespace SimLink
             if (drugs.Count > 0)
             {
                 XmlNode drugNode = drugs[0];
-                string doseUnitsNode = drugNode.Attributes.GetNamedItem("DoseAndUnit").Value;
-                string concentrationNode = drugNode.Attributes.GetNamedItem("ConcentrationAndUnit").Value;
-                string drugIdNode = drugNode.Attributes.GetNamedItem("DrugId").Value;
-                string routeNode = drugNode.Attributes.GetNamedItem("RouteEnumId").Value;
+                string doseUnitsNode = drugNode.Attributes.GetNamedItem("DoseAndUnit")?.Value;
+                string concentrationNode = drugNode.Attributes.GetNamedItem("ConcentrationAndUnit")?.Value;
+                string drugIdNode = drugNode.Attributes.GetNamedItem("DrugId")?.Value;
+                string routeNode = drugNode.Attributes.GetNamedItem("RouteEnumId")?.Value;
                 string action = "Unknown";
                 string drugName = "???";
 
@@ -1521,9 +1519,9 @@ namespace SimLink
                 XmlNode parameterNode = parameterChanges[0].FirstChild;
                 if (parameterNode.Name == "ParameterValue")
                 {
-                    string paramId = parameterNode.Attributes.GetNamedItem("ParamId").Value;
-                    string paramValue = parameterNode.Attributes.GetNamedItem("ParamValue").Value;
-                    if (paramId == null || paramId == null)
+                    string paramId = parameterNode.Attributes.GetNamedItem("ParamId")?.Value;
+                    string paramValue = parameterNode.Attributes.GetNamedItem("ParamValue")?.Value;
+                    if (paramId == null || paramValue == null)
                         return false;
 
                     // A ParamId needs at least two dot-separated parts: the last is the parameter
