@@ -428,7 +428,8 @@ namespace SimLink
 
         /// <summary>
         /// Force-kills every ffmpeg.exe on the machine along with its child processes, not only the
-        /// ones this app started. The call does not wait for taskkill to finish.
+        /// ones this app started. The call waits for taskkill to finish, so that it cannot end an ffmpeg
+        /// started after it.
         /// </summary>
         private void KillFFMPEGProcesses()
         {
@@ -441,6 +442,7 @@ namespace SimLink
                 procStartInfo.Arguments = "/C taskkill /f /im ffmpeg.exe /t";
                 proc.StartInfo = procStartInfo;
                 proc.Start();
+                proc.WaitForExit();
             }
             catch { }
         }
@@ -914,9 +916,13 @@ namespace SimLink
                         await screenCaptureService.StartScreenCapture(cancelSource, BRADATOServerStreamingDestinationAddress, fps, resolution,
                             destinationPort, packetSize, acceleration, ipProtocol, streamingScreen.Bounds.X, streamingScreen.Bounds.Y, screenResolution).ContinueWith(tsk =>
                             {
+                                if (tsk.IsFaulted)
+                                {
+                                    Dispatcher.Invoke(new Action(StopStreaming));
+                                }
                             });
                     }
-                    catch (Exception) { }
+                    catch (Exception) { StopStreaming(); }
                 }
                 else
                 {
