@@ -684,9 +684,9 @@ namespace SimLink
 
                     if (address != null && manikin.Connect(address.ToString()))
                     {
-                        // Every successful connect creates and starts a new pump timer and
-                        // subscribes the handlers again. Earlier timers and subscriptions are not
-                        // removed here.
+                        // Every successful connect replaces the pump timer and subscribes the
+                        // handlers again.
+                        timer?.Dispose();
                         timer = new System.Timers.Timer();
                         timer.Interval = 100;
                         timer.Elapsed += new ElapsedEventHandler(this.ProcessDataFromServer);
