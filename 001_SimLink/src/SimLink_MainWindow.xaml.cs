@@ -832,9 +832,10 @@ namespace SimLink
 
                         if (screenCaptureService.InitializeAddress() != this.BRADATOServerAddressTB.Text)
                         {
-                            this.bradatoService.ETCIPAddress = this.BRADATOServerAddressTB.Text;
+                            this.bradatoService.ETCIPAddress = hostAddress;
                             RegistryKey rkey = Registry.CurrentUser.OpenSubKey("SOFTWARE\\KbPort", true);
                             rkey?.SetValue("ETCIPAddress", this.BRADATOServerAddressTB.Text);
+                            rkey?.Close();
                         }
                     }
                     else
@@ -1879,6 +1880,7 @@ namespace SimLink
                 {
                     RegistryKey rkey = Registry.CurrentUser.OpenSubKey("SOFTWARE\\KbPort", true);
                     rkey?.SetValue("PacketSize", packetSize.ToString());
+                    rkey?.Close();
                 }
 
                 if (currentlyStreaming)
@@ -1981,6 +1983,7 @@ namespace SimLink
                 {
                     RegistryKey gartaRelKey = Registry.CurrentUser.OpenSubKey("SOFTWARE\\GartaRel", true);
                     gartaRelKey.SetValue("SelectedMonitor", streamingScreen.DeviceName);
+                    gartaRelKey.Close();
                 }
                 catch (System.Exception e1)
                 {
@@ -2019,6 +2022,7 @@ namespace SimLink
                         selectedLanguage = null;
                         gartaRelKey.SetValue("SelectedLanguage", "");
                     }
+                    gartaRelKey.Close();
                 }
                 catch (System.Exception ex)
                 {
