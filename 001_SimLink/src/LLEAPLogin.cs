@@ -35,6 +35,13 @@ namespace SimLink
             manikin.StartDiscovery();
         }
 
+        protected override void OnFormClosed(FormClosedEventArgs e)
+        {
+            timer.Stop();
+            manikin.StopDiscovery();
+            base.OnFormClosed(e);
+        }
+
         /// <summary>
         /// Syncs the list with the current discovery result. It adds new entries and drops ones
         /// that are no longer reported, and it keeps existing items so the selection survives.
@@ -84,12 +91,12 @@ namespace SimLink
 
         private void connectButton_Click(object sender, EventArgs e)
         {
-            this.timer.Stop();
-            manikin.StopDiscovery();
-
             var selectedValue = listBox.SelectedItem as string;
             if (selectedValue == null)
                 return;
+
+            this.timer.Stop();
+            manikin.StopDiscovery();
 
             var ip = selectedValue.Split(new char[] { '(', ')' }, StringSplitOptions.RemoveEmptyEntries).Last();
 
@@ -119,6 +126,7 @@ namespace SimLink
         {
             if ( disposing )
             {
+                timer.Dispose();
                 if (components != null) 
                 {
                     components.Dispose();

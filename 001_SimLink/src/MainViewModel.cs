@@ -64,10 +64,11 @@ namespace SimLink
 
         public event Action RequestClose;
         /// <summary>
-        /// Disconnects before raising RequestClose. updateTimer is not stopped here.
+        /// Stops updateTimer and disconnects before raising RequestClose.
         /// </summary>
         void Close()
         {
+            updateTimer.Dispose();
             manikin.Disconnect();
             if(this.RequestClose != null)
                 this.RequestClose.Invoke();

@@ -204,8 +204,8 @@ namespace SimLink
             {
                 // The Uri class fills in 443 or 80 when no port is written, so a text check is
                 // what tells whether the port was explicit.
-                if ((url.Port == 443 && url.Scheme == "https" && !Address.Contains("443"))
-                    || (url.Port == 80 && url.Scheme == "http" && !Address.Contains("80")))
+                if ((url.Port == 443 && url.Scheme == "https" && !Address.Contains(":443"))
+                    || (url.Port == 80 && url.Scheme == "http" && !Address.Contains(":80")))
                 {
                     return null;
                 }
