@@ -323,9 +323,8 @@ namespace DaltaRix.Startup.DeviceSetup
         public DeviceSetupViewModel(WizardStep step, System.Windows.Window owner, LleapEventHubHandlerService lleapEventHubHandlerService)
         {
             StartupState state = StartupState.Load();
-            // True when the saved state already holds a simulator, so it is set by an earlier run
-            // and not by the absence of one.
-            _IsFirstSetup = state.Simulator != null;
+            // True when the saved state holds no simulator yet, that is until a run has stored one.
+            _IsFirstSetup = state.Simulator == null;
 
             _wizardStep = step;
 
@@ -338,7 +337,7 @@ namespace DaltaRix.Startup.DeviceSetup
             PatientMonitorChoice = new PatientMonitorDeviceChoiceViewModel();
 
             // Discovery may raise this event off the UI thread, so the handler copies the lists
-            // before using them.
+            // and uses them on the UI thread.
             _discoveryManager.SimulatorsChanged += _discoveryManager_SimulatorsChanged;
 
             PageHeader = DaltaRix.Resources.Texts.DeviceSetup_GreatNowLetsConnect;
@@ -369,7 +368,10 @@ namespace DaltaRix.Startup.DeviceSetup
         /// </summary>
         private void OnMainTick(object sender, EventArgs args)
         {
-            _mainTick.Enabled = false;
+            System.Timers.Timer mainTick = _mainTick;
+            if (mainTick == null)
+                return;
+            mainTick.Enabled = false;
             new System.Threading.Tasks.Task(() =>
             {
 
@@ -415,14 +417,14 @@ namespace DaltaRix.Startup.DeviceSetup
                 // that does not change under it.
                 sims = new List<Simulator>();
                 sims.AddRange(_discoveryManager.Simulators);
+                List<LLEAPClient> clients = new List<LLEAPClient>();
+                clients.AddRange(_discoveryManager.LLEAPClients);
                 Tools.Tools.WindowDispatcher.BeginInvoke(new Action(() =>
                 {
                     SimulatorChoice.SimulatorsChanged(sims);
+                    SimulatorChoice.SetLLEAPClients(clients);
+                    UpdateWizardState();
                 }));
-                List<LLEAPClient> clients = new List<LLEAPClient>();
-                clients.AddRange(_discoveryManager.LLEAPClients);
-                SimulatorChoice.SetLLEAPClients(clients);
-                UpdateWizardState();
             }
             catch (Exception ex)
             {
