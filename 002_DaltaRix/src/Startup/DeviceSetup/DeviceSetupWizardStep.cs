@@ -37,11 +37,11 @@ namespace DaltaRix.Startup.DeviceSetup
         {
             set
             {
+                _owner = value;
                 value.Dispatcher.BeginInvoke(new Action(() =>
                 {
                     if (_setupWindow == null)
                         _setupWindow = new DeviceSetupWindow(this, _lleapEventHubHandlerService);
-                    _owner = value;
                     _setupWindow.Owner = value;
                 }));
             }
@@ -115,6 +115,7 @@ namespace DaltaRix.Startup.DeviceSetup
                             Environment.Exit(0);
                             return;
                         }
+                        proc.Dispose();
                     }
                 }
             }
@@ -124,9 +125,9 @@ namespace DaltaRix.Startup.DeviceSetup
             }
             try
             {
-                // A new window replaces the one made in the Owner setter, so Owner must be set
-                // before Start, or _setupWindow is null here.
-                _setupWindow.Dispatcher.BeginInvoke(new Action(() =>
+                // Queued on the owner's dispatcher after the window that the Owner setter queued;
+                // a new window replaces that one, so Owner must be set before Start.
+                _owner.Dispatcher.BeginInvoke(new Action(() =>
                 {
                     _setupWindow = new DeviceSetupWindow(this, _lleapEventHubHandlerService);
                     _setupWindow.Owner = _owner;

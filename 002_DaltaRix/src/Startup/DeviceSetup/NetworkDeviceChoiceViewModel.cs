@@ -87,6 +87,7 @@ namespace DaltaRix.Startup.DeviceSetup
                                 // the UI; the connecting flag is cleared before Tick, because Tick
                                 // returns early while it is set.
                                 initProcess.WaitForExit();
+                                initProcess.Dispose();
 
                                 lock (_isPerformingConnectionLock)
                                 {
@@ -517,16 +518,13 @@ namespace DaltaRix.Startup.DeviceSetup
                         throw new Exception();
                     }
 
-                    // Fixed wait for the connection to settle; if it is still not connected the
-                    // flag stays set and Tick keeps skipping.
+                    // Fixed wait for the connection to settle; the flag is then cleared, connected
+                    // or not, so Tick shows the result.
                     Thread.Sleep(5000);
 
-                    if (wifi.Network.IsConnected)
+                    lock (_isPerformingConnectionLock)
                     {
-                        lock (_isPerformingConnectionLock)
-                        {
-                            _isPerformingConnection = false;
-                        }
+                        _isPerformingConnection = false;
                     }
                     Tick();
                 }
