@@ -170,7 +170,7 @@ namespace DaltaRix.Startup.DeviceSetup
             }
             else if (Simulator.IsLocalSimEngine)
             {
-                StartAction = SimulatorDiscoveryManager.StartActionEnum.StartSimPadLinkBox;
+                StartAction = SimulatorDiscoveryManager.StartActionEnum.StartVirtual;
             }
             else if (Simulator.IsSimPadLinkBox)
             {
