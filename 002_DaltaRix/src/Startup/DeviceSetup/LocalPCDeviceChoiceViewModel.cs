@@ -50,15 +50,20 @@ namespace DaltaRix.Startup.DeviceSetup
 
             try
             {
-                // Every adapter that is not 802.11 counts as wired, so lanName ends as the last
-                // such adapter, and one adapter that is Up is enough to mark wired as connected.
+                // Every adapter that is not 802.11, loopback or tunnel counts as wired, so lanName
+                // ends as the last such adapter, and one adapter that is Up and has sent and
+                // received IPv4 bytes is enough to mark wired as connected.
                 foreach (var ni in NetworkInterface.GetAllNetworkInterfaces())
                 {
-                    if (ni.NetworkInterfaceType != NetworkInterfaceType.Wireless80211)
+                    if (ni.NetworkInterfaceType != NetworkInterfaceType.Wireless80211 &&
+                        ni.NetworkInterfaceType != NetworkInterfaceType.Loopback &&
+                        ni.NetworkInterfaceType != NetworkInterfaceType.Tunnel)
                     {
                         hasLAN = true;
                         lanName = ni.Name;
-                        if (ni.OperationalStatus == OperationalStatus.Up)
+                        if (ni.OperationalStatus == OperationalStatus.Up &&
+                            ni.GetIPv4Statistics().BytesSent > 0 &&
+                            ni.GetIPv4Statistics().BytesReceived > 0)
                         {
                             isLANConnected = true;
                         }
