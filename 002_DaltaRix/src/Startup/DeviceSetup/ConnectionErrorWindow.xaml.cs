@@ -111,8 +111,8 @@ namespace DaltaRix.Startup.DeviceSetup
         public Action CloseCallback { get; set; }
 
         /// <summary>
-        /// Each get builds a new command. Callback exceptions are swallowed, and then Close is
-        /// skipped as well.
+        /// Each get builds a new command. A callback exception is shown as the status text, and
+        /// then Close is skipped so the window stays open to show it.
         /// </summary>
         public ICommand IgnoreCommand
         {
@@ -125,8 +125,9 @@ namespace DaltaRix.Startup.DeviceSetup
                         IgnoreCallback?.Invoke();
                         Close();
                     }
-                    catch
+                    catch (Exception ex)
                     {
+                        StatusText = ex.Message;
                     }
                 });
             }
@@ -143,8 +144,9 @@ namespace DaltaRix.Startup.DeviceSetup
                         CloseCallback?.Invoke();
                         Close();
                     }
-                    catch
+                    catch (Exception ex)
                     {
+                        StatusText = ex.Message;
                     }
                 });
             }
@@ -162,8 +164,9 @@ namespace DaltaRix.Startup.DeviceSetup
 
                         TryAgainCallback?.Invoke();
                     }
-                    catch
+                    catch (Exception ex)
                     {
+                        StatusText = ex.Message;
                     }
                 });
             }
