@@ -53,14 +53,13 @@ namespace DaltaRix.Presentation
                         string classValue = identifier + "_" + valueString.Replace(':', '_');
                         translation = Texts.ResourceManager.GetString(classValue);
 
-                        // These checks treat a result equal to the key as not found; a missing key
-                        // yields null and passes straight through.
-                        if (translation == classValue)
+                        // A missing key (null) or a result equal to the key counts as not found.
+                        if (translation == null || translation == classValue)
                         {
                             translation = Texts.ResourceManager.GetString(identifier + valueString);
                         }
 
-                        if (translation == identifier + valueString)
+                        if (translation == null || translation == identifier + valueString)
                         {
                             translation = Texts.ResourceManager.GetString(valueString);
                         }
