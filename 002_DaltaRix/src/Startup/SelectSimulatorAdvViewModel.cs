@@ -153,7 +153,7 @@ namespace DaltaRix.Startup
             for (int i = 0; i < recentSimulators.Count; i++)
             {
                 Simulator recentSim = recentSimulators[i];
-                if (recentSim.Name == recent.Name || recentSim.IP == recent.IP)
+                if (recentSim.Name == recent.Name || (!string.IsNullOrEmpty(recent.IP) && recentSim.IP == recent.IP))
                 {
                     recentSimulators.RemoveAt(i);
                     break;
@@ -216,7 +216,7 @@ namespace DaltaRix.Startup
                 var ms = new MemoryStream();
                 serializer.Serialize(ms, sim);
 
-                recentSimulatorsStrings.Add(Convert.ToBase64String(ms.GetBuffer()));
+                recentSimulatorsStrings.Add(Convert.ToBase64String(ms.ToArray()));
             }
 
             DaltaRixSettings.Default.RecentSimulators = recentSimulatorsStrings;

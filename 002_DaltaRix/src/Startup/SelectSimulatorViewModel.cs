@@ -746,7 +746,7 @@ namespace DaltaRix.Startup
 
 				var all = new List<Simulator>();
 				all.AddRange(availableSims);
-				all.AddRange(saved);
+				all.AddRange(saved.Where(s => s.ManualItemWithName && s.Name != null));
 
 				// Discovered and saved manual simulators are both checked against the remembered
 				// simulator. The first one that is reachable and auto-connectable and matches
