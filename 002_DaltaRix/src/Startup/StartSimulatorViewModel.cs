@@ -240,8 +240,8 @@ namespace DaltaRix.Startup
         #region Public Functions
         /// <summary>
         /// Runs discovery and start on a worker task. UI-bound results and the Next/Back calls are
-        /// posted back through the UI thread helper. Any exception is only logged, which leaves the
-        /// step waiting.
+        /// posted back through the UI thread helper. Any exception is logged and reported as a failure
+        /// to connect.
         /// </summary>
         public override void Start(CancellationToken token)
         {
@@ -328,7 +328,7 @@ namespace DaltaRix.Startup
 
                         Log.Info("Simulator start returned");
 
-                        if (startAction == SimulatorDiscoveryManager.StartActionEnum.AlreadyStarted)
+                        if (simulator != null && startAction == SimulatorDiscoveryManager.StartActionEnum.AlreadyStarted)
                         {
                             Log.Info("Simulator was already started");
                             // Bug #49090 - warn about local RI_App and VCA, they will be killed later anyways
@@ -337,6 +337,7 @@ namespace DaltaRix.Startup
                                 if (IsRiAppRunningLocally() && !simulator.IsLocalSimEngine)
                                 {
                                     // both ri_app and VCA are running locally, this is not supported!
+                                    bool canceled = false;
                                     Tools.Tools.RunOnUIThread(new Action(() =>
                                     {
                                         if (MessageBox.Show(Application.Current != null ? Application.Current.MainWindow : null, Resources.Texts.WarningMustKillVCAAndRiApp, Resources.Texts.WarningLocalSimulatorRunning, MessageBoxButton.OKCancel) == MessageBoxResult.OK)
@@ -347,8 +348,11 @@ namespace DaltaRix.Startup
                                         else
                                         {
                                             Back();
+                                            canceled = true;
                                         }
                                     }));
+                                    if (canceled)
+                                        return;
                                 }
                                 else
                                 {
@@ -380,6 +384,9 @@ namespace DaltaRix.Startup
                 catch (Exception ex)
                 {
                     Log.Info(string.Format("Error connecting: {0}", ex));
+                    IsReadyForNext = true;
+                    ContinueImmediately = true;
+                    WizardMessage = new WizardMessage(Texts.UnableToConnectToSimulator, Texts.FailedToConnectPleaseTryAgain, "", "");
                 }
             }
             );

@@ -217,13 +217,20 @@ namespace DaltaRix.Startup
                     {
                         avoidAutomaticConnectionRegistry = fromConfigFile;
                         // Update the registry and remove it from exe.config
-                        var info = InstallationManager.Instance.GetRunningInstallation();
-                        if (info != null)
+                        try
                         {
-                            info.SetProductRegistryEntry("", "AvoidAutomaticConnection", fromConfigFile.ToString());
-                            var config = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None);
-                            config.AppSettings.Settings.Remove("AvoidAutomaticConnection");
-                            config.Save();
+                            var info = InstallationManager.Instance.GetRunningInstallation();
+                            if (info != null)
+                            {
+                                info.SetProductRegistryEntry("", "AvoidAutomaticConnection", fromConfigFile.ToString());
+                                var config = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None);
+                                config.AppSettings.Settings.Remove("AvoidAutomaticConnection");
+                                config.Save();
+                            }
+                        }
+                        catch
+                        {
+                            Tools.Log.Info("Exception moving AvoidAutomaticConnection from exe config to registry");
                         }
                     }
                 }
