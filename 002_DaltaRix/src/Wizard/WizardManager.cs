@@ -105,6 +105,7 @@ namespace DaltaRix.Wizard
 		public event Action Closed;
 		private void ClosedHandler(object sender, EventArgs e)
 		{
+			BackgroundThread.Instance.PropertyChanged -= BackgroundThread_PropertyChanged;
 			Closed?.Invoke();
 		}
 

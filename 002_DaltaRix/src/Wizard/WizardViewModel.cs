@@ -245,6 +245,7 @@ namespace DaltaRix.Wizard
 				if(!backSteps.Peek().AllowEnteringBackStep())
 				{
 					backSteps = tempObjectStack;
+					StartCurrentStep(true);
 					return;
 				}
 				CurrentStep = previousStep;
@@ -394,6 +395,7 @@ namespace DaltaRix.Wizard
 			{
 				BackgroundThread.Cancel();
 			}
+			BackgroundThread.Instance.PropertyChanged -= BackgroundThread_PropertyChanged;
 
 			return true;
 		}
