@@ -226,15 +226,18 @@ namespace DaltaRix.Tools
         public static bool KillProcesses(List<int> pids)
         {
             bool throwAwayProcess = false;
+            bool anyLeftRunning = false;
 
             foreach (int pid in pids)
             {
                 Log.Info("KillProcesses: {0}", pid);
-                Process procToKill = Process.GetProcessById(pid);
+                Process procToKill = null;
+                // GetProcessById throws when the process has already exited.
+                try { procToKill = Process.GetProcessById(pid); } catch (ArgumentException) { }
                 if (procToKill == null)
                 {
                     Log.Info("Unable to get the process to kill");
-                    return true;
+                    continue;
                 }
                 // Each pid gets up to 3 kill attempts, each followed by a wait of up to 10 s.
                 // Worst case is about 30 s per pid.
@@ -291,11 +294,12 @@ namespace DaltaRix.Tools
                     }
 
                 }
+                // The flag is overwritten on each attempt. A pid whose last attempt failed makes
+                // the whole kill fail.
+                anyLeftRunning |= throwAwayProcess;
             }
 
-            // The flag is overwritten on each attempt and for each pid. The result reflects the
-            // state left by the last attempt processed.
-            return !throwAwayProcess;
+            return !anyLeftRunning;
         }
 
         public static bool TryKillLocalServer(string serverName = "ri_app")
@@ -620,9 +624,9 @@ namespace DaltaRix.Tools
                         if (assembly != null)
                         {
                             var enumTypeName = assembly.GetType(typeName);
-                            // A match needs both a non-null GetType result and a short Name equal
+                            // A match needs both a non-null GetType result and a full name equal
                             // to typeName.
-                            if (enumTypeName != null && enumTypeName.Name.Equals(typeName))
+                            if (enumTypeName != null && enumTypeName.FullName.Equals(typeName))
                             {
                                 enumType = enumTypeName;
                                 _enumTypeMap[typeName] = enumType;
@@ -703,8 +707,8 @@ namespace DaltaRix.Tools
             return commandlineArgument;
         }
 
-        const string CLIENT_BUILD_DIRECTORY = @"lleap-simplay/SimPlayClientBuild";
-        const string SERVER_BUILD_DIRECTORY = @"_libraries/SimPlayServerBuild";
+        const string CLIENT_BUILD_DIRECTORY = @"lleap-simplay\SimPlayClientBuild";
+        const string SERVER_BUILD_DIRECTORY = @"_libraries\SimPlayServerBuild";
 
         public static string getServerAppDirectory()
         {
