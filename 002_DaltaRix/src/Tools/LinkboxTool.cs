@@ -163,7 +163,7 @@ namespace DaltaRix.Tools
                         psi.StandardOutputEncoding = Encoding.UTF8;
                     }
 
-                    var process = new System.Diagnostics.Process()
+                    using var process = new System.Diagnostics.Process()
                     {
                         StartInfo = psi
                     };
@@ -173,6 +173,9 @@ namespace DaltaRix.Tools
                     {
                         try
                         {
+                            // The output is read while the helper runs, so a full pipe cannot
+                            // hold it up until the wait below times out.
+                            var reading = process.StandardOutput.ReadToEndAsync();
                             // Waits at most 20 s. If the helper is still running, ExitCode throws
                             // and the catch below kills it and returns null.
                             process.WaitForExit(20000);
@@ -182,17 +185,10 @@ namespace DaltaRix.Tools
                             {
                                 System.Threading.Thread.Sleep(1000);
                                 process.Start();
+                                reading = process.StandardOutput.ReadToEndAsync();
                             }
 
-                            string output = "";
-                            //Reading Linebreak for Linebreak;
-                            while (!process.StandardOutput.EndOfStream)
-                            {
-                                string line = process.StandardOutput.ReadLine();
-                                // Lines are joined without line breaks. The XML parses the same
-                                // either way.
-                                output += line;
-                            }
+                            string output = reading.Result;
 
                             // No output means no result. The process is killed in case it is still
                             // running.

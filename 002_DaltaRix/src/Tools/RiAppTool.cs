@@ -46,7 +46,7 @@ namespace DaltaRix.Tools
 		{
 			try
 			{
-				Process p = new Process()
+				using Process p = new Process()
 				{
 					StartInfo = new ProcessStartInfo()
 					{
@@ -65,6 +65,7 @@ namespace DaltaRix.Tools
 					string line = p.StandardOutput.ReadLine();
 					value += line;
 				}
+				p.WaitForExit();
 
 				XmlReaderSettings settings = new XmlReaderSettings { DtdProcessing = DtdProcessing.Ignore, XmlResolver = null };
 				// Anything printed before the XML declaration is dropped; output without "<?"

@@ -87,7 +87,7 @@ namespace DaltaRix.Tools
                 psi.CreateNoWindow = true;
                 psi.StandardOutputEncoding = Encoding.UTF8;
 
-                var process = new Process();
+                using var process = new Process();
                 process.StartInfo = psi;
 
                 process.Start();
@@ -99,6 +99,7 @@ namespace DaltaRix.Tools
                     string line = process.StandardOutput.ReadLine();
                     output += line;
                 }
+                process.WaitForExit();
 
                 // No output gives null, the same as an exception does.
                 if (string.IsNullOrEmpty(output))
