@@ -105,6 +105,8 @@ namespace DaltaRix.Tools
 							{
 								Log.Info("Background thread stopped");
 								stop = false;
+								// Cleared under the lock, so an Enqueue from now on starts a new thread.
+								thread = null;
 								return;
 							}
 
@@ -115,9 +117,10 @@ namespace DaltaRix.Tools
 						workerItem = workerItems.Dequeue();
 					}
 
-					// Set outside the lock; listeners see true before the item's own token exists.
-					IsRunning = true;
+					// Set outside the lock; the item's own token exists before listeners see true,
+					// so a Cancel from then on reaches it.
 					cancellationTokenSource = new CancellationTokenSource();
+					IsRunning = true;
 					workerItem.Run(cancellationTokenSource.Token);
 				}
 				catch (OperationCanceledException)
@@ -150,9 +153,11 @@ namespace DaltaRix.Tools
 		
 		public void Enqueue(Action<CancellationToken> run, Action<bool, Exception> done)
 		{
-			EnsureStarted();
 			lock (locker)
 			{
+				// Under the lock, so the thread cannot decide to exit between this check and
+				// the enqueue.
+				EnsureStarted();
 				workerItems.Enqueue(new WorkerItem { Run = run, Done = done });
 				Monitor.Pulse(locker);
 			}

@@ -19,9 +19,12 @@ namespace DaltaRix.WLAN
                 // replaced while another is being saved or disposed.
                 lock(accessLock)
                 {
-                    // if there is an old session, stop it
+                    // if there is an old session, stop and dispose it
                     if (wlanReconnection != null)
+                    {
                         wlanReconnection.StopScanning();
+                        wlanReconnection.Dispose();
+                    }
 
                     // A new session is created even when nothing is saved. This lets
                     // EndRestoreWirelessConnection still save whatever the session collected.

@@ -77,9 +77,8 @@ namespace DaltaRix.Tools.ConnectionTools.DaltaRix.Tools {
                 ReturnValue res = new ReturnValue();
                 res.values = new List<ReturnValue.KeyValuePair<string, string>>();
                 int signal = -1;
-                // Runs even when no client matched, so an unmatched ip dereferences null here; the
-                // outer catch then makes the method return null.
-                if (!client.HasWifiInterface) {
+                // An ip that matches no client is reported as having no wifi interface.
+                if (client == null || !client.HasWifiInterface) {
                     Log.Info("No wifi interface found");
                     res.values.Add(new ReturnValue.KeyValuePair<string, string>(Data_Wifi_Available, false.ToString()));
                     return res;
