@@ -1,8 +1,6 @@
-using System;
 using System.Net;
 using DaltaRix;
 using DaltaRix.SimulatorDiscovery;
-using NetClientLib;
 using Xunit;
 
 namespace Tests
@@ -12,14 +10,8 @@ namespace Tests
     /// stand-in on 127.0.0.1.
     /// </summary>
     [Collection(SimulationEngineCollection.Name)]
-    public class SimulatorInformationTests : IDisposable
+    public class SimulatorInformationTests
     {
-        // The wizard's client stays connected after a query; each case starts without it.
-        public void Dispose()
-        {
-            NetClientManager.sGet().stopClient();
-        }
-
         // Built as SelectSimulatorAdvViewModel.CreateManualSimulator builds it (a WPF step, not loaded under Mono): a
         // host name keeps an empty IP, so the query goes to the address the name resolves to. No engine listens on
         // 127.0.0.2.
@@ -36,6 +28,33 @@ namespace Tests
 
             Assert.Equal(engineThere, simulator.CanConnect);
             Assert.Equal(engineThere ? ManikinNameEnum.SimMan3G : ManikinNameEnum.UnknownManikin, simulator.ManikinType);
+        }
+
+        [Fact]
+        public void QueryReadsTheEnginesVersionsAndVirtualFlag()
+        {
+            Simulator simulator = Query();
+
+            Assert.Equal("9.0.0.0", simulator.ApplicationVersion);
+            Assert.Equal("10.0", simulator.ProtocolVersion);
+            Assert.True(simulator.IsRealManikin);
+        }
+
+        // The query's client is shared by every query of the wizard.
+        [Fact]
+        public void QueryAfterAQueryStillReachesTheEngine()
+        {
+            Query();
+
+            Assert.True(Query().CanConnect);
+        }
+
+        private static Simulator Query()
+        {
+            Simulator simulator = new Simulator { IP = "127.0.0.1", ManualItem = true, ManualItemIsIP = true };
+            simulator.GetWCFSapsServiceUri(out IPAddress address, out _);
+            simulator.RequestSimulatorInformation(address);
+            return simulator;
         }
     }
 }

@@ -15,8 +15,8 @@ namespace NetClientLib
         }
 
         /// <summary>
-        /// The engine's value of the parameter, as a ParameterDocValue of int, bool or string, whichever its text
-        /// reads as; null when nothing is connected or the engine has no such parameter.
+        /// The engine's value of the parameter, as a ParameterDocValue of the type asked (int, bool or string); null
+        /// when nothing is connected, the engine has no such parameter or its text does not read as that type.
         /// </summary>
         public object createServerMirrorParameter(string path, string name, ParameterType type, SendBehavior sendBehavior)
         {
@@ -27,15 +27,15 @@ namespace NetClientLib
             }
             int number;
             bool flag;
-            if (int.TryParse(text, NumberStyles.Integer, CultureInfo.InvariantCulture, out number))
+            switch (type)
             {
-                return new ParameterDocValue<int> { paramValue = number };
+                case ParameterType.PARAM_INT:
+                    return int.TryParse(text, NumberStyles.Integer, CultureInfo.InvariantCulture, out number) ? new ParameterDocValue<int> { paramValue = number } : null;
+                case ParameterType.PARAM_BOOL:
+                    return bool.TryParse(text, out flag) ? new ParameterDocValue<bool> { paramValue = flag } : null;
+                default:
+                    return new ParameterDocValue<string> { paramValue = text };
             }
-            if (bool.TryParse(text, out flag))
-            {
-                return new ParameterDocValue<bool> { paramValue = flag };
-            }
-            return new ParameterDocValue<string> { paramValue = text };
         }
     }
 }

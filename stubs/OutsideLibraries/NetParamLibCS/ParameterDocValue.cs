@@ -6,7 +6,9 @@ namespace NetParamLibCS
 {
     public enum ParameterType
     {
-        PARAM_INT
+        PARAM_INT,
+        PARAM_BOOL,
+        PARAM_STRING
     }
 
     public enum SendBehavior

@@ -67,7 +67,10 @@ namespace DaltaRix.SimulatorDiscovery.SimulatorMeta
                     return null;
                 }
 
-                return RequestParametersFromConnectedSimulator();
+                // Stopping after the query leaves the shared client free for the next probe.
+                var simulatorMetaInformation = RequestParametersFromConnectedSimulator();
+                clientManager.stopClient();
+                return simulatorMetaInformation;
             });
         }
 
@@ -128,8 +131,9 @@ namespace DaltaRix.SimulatorDiscovery.SimulatorMeta
             try
             {
                 var newPath = "HI";
-                // The cast fails to null when the parameter type does not match T.
-                var newParam = NetClientLib.ParameterMaker.sGet().createServerMirrorParameter(newPath, name, ParameterType.PARAM_INT, SendBehavior.SEND_SYNC) as ParameterDocValue<T>;
+                // The parameter is created with the type matching T; the cast fails to null when it is not of T.
+                var type = typeof(T) == typeof(string) ? ParameterType.PARAM_STRING : typeof(T) == typeof(bool) ? ParameterType.PARAM_BOOL : ParameterType.PARAM_INT;
+                var newParam = NetClientLib.ParameterMaker.sGet().createServerMirrorParameter(newPath, name, type, SendBehavior.SEND_SYNC) as ParameterDocValue<T>;
                 if (newParam == null)
                 {
                     Log.Info("Failed to get " + name + " parameter");
