@@ -72,6 +72,7 @@ namespace DaltaRix.SimulatorDiscovery
         private readonly Dictionary<string, Simulator> _nameToServerMap = new Dictionary<string, Simulator>(StringComparer.OrdinalIgnoreCase);
         // ReSharper disable once RedundantDefaultMemberInitializer
         private bool _bonjourDetectionOnly = false;
+        private bool _stopped;
         private BLEManager _bleManager;
         private static readonly string VirtualName = Texts.Simulator_Virtual;
         public static bool HasBasicLicense = false;
@@ -193,7 +194,7 @@ namespace DaltaRix.SimulatorDiscovery
         {
             get
             {
-                lock (_simpads)
+                lock (_simulators)
                 {
                     return new List<MDNSServiceItem>(_simpads);
                 }
@@ -615,12 +616,17 @@ namespace DaltaRix.SimulatorDiscovery
                 sim.PatientMonitorAlreadConnected = true;
             }
 
-            // When a version does not parse, TryParse leaves it null. The "ifver" value is passed
-            // as both the local and the server protocol version, so the local-versus-server
-            // protocol checks never report a difference for a Linkbox.
+            // A missing "ifver" or one that does not parse counts as 0.0, which turns the protocol
+            // checks off. The "ifver" value is passed as both the local and the server protocol
+            // version, so the local-versus-server protocol checks never report a difference for a
+            // Linkbox.
             if (Version.TryParse(interfaceVersion, out Version serverInterfaceVersion))
             {
                 serverInterfaceVersion = new Version(serverInterfaceVersion.Major, serverInterfaceVersion.Minor);
+            }
+            else
+            {
+                serverInterfaceVersion = new Version();
             }
             if (Version.TryParse(versionStr, out Version serverApplicationVersion))
             {
@@ -1511,7 +1517,8 @@ namespace DaltaRix.SimulatorDiscovery
             try
             {
                 // Stops the timer while the request runs, so that slow requests do not pile up.
-                // The finally block turns it back on, even when the request throws.
+                // The finally block turns it back on unless discovery was stopped, even when the
+                // request throws.
                 _simman3GDetection.Enabled = false; // Do not risk overflowing
 
                 ClientFacade.sGet().RequestAliveData();
@@ -1523,7 +1530,7 @@ namespace DaltaRix.SimulatorDiscovery
             }
             finally
             {
-                _simman3GDetection.Enabled = true;
+                _simman3GDetection.Enabled = !_stopped;
             }
         }
 
@@ -1600,6 +1607,7 @@ namespace DaltaRix.SimulatorDiscovery
             // The limits must be read before the first update, otherwise the first pass is
             // compared against the zero defaults.
             InitializeVersions();
+            _stopped = false;
             _bonjourDetection.Changed += UpdateBonjour;
             LLEAPClient.ResetLocalWiFiAdapter();
 
@@ -1731,6 +1739,7 @@ namespace DaltaRix.SimulatorDiscovery
         private void StartBonjourOnly()
         {
             _bonjourDetectionOnly = true;
+            _stopped = false;
             _bonjourDetection.Changed += UpdateBonjour;
             LLEAPClient.ResetLocalWiFiAdapter();
 
@@ -1785,7 +1794,7 @@ namespace DaltaRix.SimulatorDiscovery
                 processInfo.Arguments = arguments;
 
                 Log.Info("Starting local simulation engine with arguments: {0}", arguments);
-                Process.Start(processInfo);
+                Process.Start(processInfo)?.Dispose();
 
                 var sw = new Stopwatch();
                 sw.Start();
@@ -1880,10 +1889,12 @@ namespace DaltaRix.SimulatorDiscovery
                 Thread.Sleep(1000);
                 var returnIndex = 0;
                 var foundAlternative = -1;
-                foreach (Simulator s in d.Simulators)
+                var simulators = d.Simulators;
+                foreach (Simulator s in simulators)
                 {
                     if (s.IP == currentSim.IP) // They are the same
                     {
+                        d.StopBonjourOnly();
                         return currentSim; // No changes
                     }
                     else if (s.Name == currentSim.Name && s.ManikinType == currentSim.ManikinType)
@@ -1896,7 +1907,7 @@ namespace DaltaRix.SimulatorDiscovery
                 d.StopBonjourOnly();
                 if (foundAlternative > -1)
                 {
-                    return d.Simulators[foundAlternative];
+                    return simulators[foundAlternative];
                 }
             }
             
@@ -1939,7 +1950,11 @@ namespace DaltaRix.SimulatorDiscovery
                 // Swallow
             }
 
-            _updateTimer.Enabled = false;
+            lock (_simulators)
+            {
+                _stopped = true;
+                _updateTimer.Enabled = false;
+            }
             _simman3GDetection.Enabled = false;
             _bonjourDetection.Changed -= UpdateBonjour;
             _bonjourDetection.Disconnect();
@@ -1970,7 +1985,11 @@ namespace DaltaRix.SimulatorDiscovery
         }
         public void StopBonjourOnly()
         {
-            _updateTimer.Enabled = false;
+            lock (_simulators)
+            {
+                _stopped = true;
+                _updateTimer.Enabled = false;
+            }
             _bonjourDetection.Changed -= UpdateBonjour;
             _bonjourDetection.Disconnect();
             _bonjourDetectionOnly = false;
@@ -2048,8 +2067,9 @@ namespace DaltaRix.SimulatorDiscovery
             lock (_simulators)
             {
                 // The update timer does not repeat (AutoReset is false). It is stopped while the
-                // list is rebuilt and restarted in finally, so an update can never overlap
-                // another, and a failed pass still schedules the next one about 2 s later.
+                // list is rebuilt and restarted in finally unless discovery was stopped, so an
+                // update can never overlap another, and a failed pass still schedules the next one
+                // about 2 s later.
                 _updateTimer.Enabled = false;
                 try
                 {
@@ -2105,8 +2125,11 @@ namespace DaltaRix.SimulatorDiscovery
                 {
                     // Raised on every pass, even when the list is unchanged or the update failed.
                     RaiseSimulatorChanged();
-                    _updateTimer.Enabled = true;
-                    _updateTimer.Start();
+                    if (!_stopped)
+                    {
+                        _updateTimer.Enabled = true;
+                        _updateTimer.Start();
+                    }
                 }
             }
         }
