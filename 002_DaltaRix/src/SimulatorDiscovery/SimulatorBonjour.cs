@@ -26,7 +26,7 @@ namespace DaltaRix.SimulatorDiscovery
             {
                 // Reconnecting stops any running timer first so only one poll timer delivers
                 // ticks.
-                _list.Clear();
+                lock (_list) _list.Clear();
                 if (_pollTimer!=null)
                     StopTimer();
                 StartTimer();
@@ -44,8 +44,12 @@ namespace DaltaRix.SimulatorDiscovery
         {
             try
             {
-                StopTimer();
-                NetClientManager.sGet().UpdateMDNSDiscovery(false);
+                // Under the lock, so a running tick cannot turn discovery back on afterwards.
+                lock (_list)
+                {
+                    StopTimer();
+                    NetClientManager.sGet().UpdateMDNSDiscovery(false);
+                }
             }
             catch (Exception e)
             {
@@ -99,6 +103,9 @@ namespace DaltaRix.SimulatorDiscovery
 
             lock (_list)
             {
+                // A tick of a timer that was stopped meanwhile does nothing.
+                if (sender != null && sender != _pollTimer)
+                    return;
                 var oldList = getListString(_list);
                 _list.Clear();
                     // Each tick rebuilds the list from scratch, so services no longer reported

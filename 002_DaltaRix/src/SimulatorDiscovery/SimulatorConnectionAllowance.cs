@@ -108,8 +108,8 @@ namespace DaltaRix.SimulatorDiscovery
             (Version oldestVersion, Version currentVersion, Version clientHighedVersion) = GetRecommendedVersion(serverType);
 
             Version localProtocolVersion = GetLocalProtocolVersion();
-            var v1 = Version.Parse(appVersion ?? "0.0.0.0");
-            var v2 = Version.Parse(protocolVersion ?? "0.0.0.0");
+            var v1 = Version.TryParse(appVersion, out var app) ? app : new Version(0, 0, 0, 0);
+            var v2 = Version.TryParse(protocolVersion, out var protocol) ? protocol : new Version(0, 0, 0, 0);
             if (SimulatorDiscoveryManager.CheckServerVersionAccess(oldestVersion, clientHighedVersion, currentVersion, localProtocolVersion, v1, v2, out bool? isClientUpgradeable) is SimulatorDiscoveryManager.VersionDifference.Major)
             {
                 // The format text receives the nullable upgradeability flag, which is empty when
