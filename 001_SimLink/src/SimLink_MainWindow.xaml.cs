@@ -1038,7 +1038,7 @@ namespace SimLink
 
                 switch (copyDataID)
                 {
-                    case 1:
+                    case Link.eventStartApplication:
                         {
                             SupportedSoftware supportedSoftware;
                             // Unrecognised names fall back to HALUI, so any unknown sender on
@@ -1095,7 +1095,7 @@ namespace SimLink
                             break;
                         }
 
-                    case 2:
+                    case Link.eventStopApplication:
                         {
                             // A "monitor" stop also stops streaming, even when no Gaumard session
                             // is active.
@@ -1117,7 +1117,7 @@ namespace SimLink
                             break;
                         }
 
-                    case 3:
+                    case Link.eventLogEvent:
                         {
                             if (connectedSimulatorSoftware == ConnectedSimulatorSoftware.Gaumard)
                             {
@@ -1126,7 +1126,7 @@ namespace SimLink
                             break;
                         }
 
-                    case 4:
+                    case Link.eventSessionStarted:
                         {
                             if (connectedSimulatorSoftware == ConnectedSimulatorSoftware.Gaumard)
                             {
@@ -1139,7 +1139,7 @@ namespace SimLink
                             break;
                         }
 
-                    case 5:
+                    case Link.eventSessionStop:
                         {
                             if (connectedSimulatorSoftware == ConnectedSimulatorSoftware.Gaumard)
                             {
