@@ -34,15 +34,15 @@ namespace SimLink
             // Changing Checked from true to false fires CheckedChanged. That selects the first
             // item and sets overrideOperatingSystem before the saved language is looked up.
             this.useDefaultWindowsLanguageCheckBox.Checked = false;
-            int num = this.languageDropDown.Items.IndexOf(selectedLanguage);
+            int index = this.languageDropDown.Items.IndexOf(selectedLanguage);
             // An unknown code keeps the first item that the event selected.
-            if (num > -1)
+            if (index > -1)
             {
-                this.languageDropDown.SelectedIndex = num;
+                this.languageDropDown.SelectedIndex = index;
             }
         }
 
-        private void button1_Click(object sender, EventArgs e)
+        private void okButton_Click(object sender, EventArgs e)
         {
             if (!this.useDefaultWindowsLanguageCheckBox.Checked)
             {
@@ -52,12 +52,12 @@ namespace SimLink
             base.Close();
         }
 
-        private void button2_Click(object sender, EventArgs e)
+        private void cancelButton_Click(object sender, EventArgs e)
         {
             base.Close();
         }
 
-        private void checkBox1_CheckedChanged(object sender, EventArgs e)
+        private void useDefaultWindowsLanguageCheckBox_CheckedChanged(object sender, EventArgs e)
         {
             if (this.useDefaultWindowsLanguageCheckBox.Checked)
             {
@@ -96,7 +96,7 @@ namespace SimLink
             this.okButton.TabIndex = 0;
             this.okButton.Text = "OK";
             this.okButton.UseVisualStyleBackColor = true;
-            this.okButton.Click += this.button1_Click;
+            this.okButton.Click += this.okButton_Click;
             this.cancelButton.DialogResult = DialogResult.Cancel;
             this.cancelButton.Location = new global::System.Drawing.Point(93, 62);
             this.cancelButton.Name = "cancelButton";
@@ -104,7 +104,7 @@ namespace SimLink
             this.cancelButton.TabIndex = 1;
             this.cancelButton.Text = "Cancel";
             this.cancelButton.UseVisualStyleBackColor = true;
-            this.cancelButton.Click += this.button2_Click;
+            this.cancelButton.Click += this.cancelButton_Click;
             this.languageDropDown.DropDownStyle = ComboBoxStyle.DropDownList;
             this.languageDropDown.Enabled = false;
             this.languageDropDown.FormattingEnabled = true;
@@ -121,7 +121,7 @@ namespace SimLink
             this.useDefaultWindowsLanguageCheckBox.TabIndex = 3;
             this.useDefaultWindowsLanguageCheckBox.Text = "Use default language in Windows";
             this.useDefaultWindowsLanguageCheckBox.UseVisualStyleBackColor = true;
-            this.useDefaultWindowsLanguageCheckBox.CheckedChanged += this.checkBox1_CheckedChanged;
+            this.useDefaultWindowsLanguageCheckBox.CheckedChanged += this.useDefaultWindowsLanguageCheckBox_CheckedChanged;
             base.AutoScaleDimensions = new global::System.Drawing.SizeF(6f, 13f);
             base.AutoScaleMode = AutoScaleMode.Font;
             base.ClientSize = new global::System.Drawing.Size(306, 93);

@@ -17,7 +17,7 @@ namespace SimLink
         /// Maps each layout button back to its screen, because the button is all that a click or
         /// the OK handler has to go on.
         /// </summary>
-        Dictionary<Button, Screen> bounds = new Dictionary<Button, Screen>();
+        Dictionary<Button, Screen> buttonScreens = new Dictionary<Button, Screen>();
 
         public MonitorSelectorWindow(Screen currentlySelectedScreen)
         {
@@ -32,7 +32,7 @@ namespace SimLink
                 // screen at X = -1920 lands at -192 here, and the pass below shifts it back into
                 // view.
                 b.Location = new Point(s.Bounds.X / 10, s.Bounds.Y / 10);
-                bounds[b] = s;
+                buttonScreens[b] = s;
                 b.Width = s.Bounds.Width / 10;
                 b.Height = s.Bounds.Height / 10;
                 b.BackColor = Color.FromArgb(255, 250, 250, 250);
@@ -41,14 +41,14 @@ namespace SimLink
                 if (s == currentlySelectedScreen)
                 {
                     b.BackColor = Color.LightBlue;
-                    button1.Enabled = true;
+                    okButton.Enabled = true;
                 }
                 if (s.Primary)
                 {
                     b.Text += "Primary";
                 }
                 b.Click += Button_Click;
-                panel1.Controls.Add(b);
+                screenPanel.Controls.Add(b);
             }
 
 
@@ -57,7 +57,7 @@ namespace SimLink
             // buttons at -192 and 0, dx becomes 192 and every button moves right by that amount,
             // so the leftmost one sits at 0.
             int dx = 0, dy = 0;
-            foreach (Control c in panel1.Controls)
+            foreach (Control c in screenPanel.Controls)
             {
                 if (c is Button)
                 {
@@ -68,7 +68,7 @@ namespace SimLink
                         dy = -b.Location.Y;
                 }
             }
-            foreach (Control c in panel1.Controls)
+            foreach (Control c in screenPanel.Controls)
             {
                 if (c is Button)
                 {
@@ -81,7 +81,7 @@ namespace SimLink
             }
             // The panel is sized to the far right and bottom edges of the shifted buttons, and
             // OK/Cancel are placed 5 px below it.
-            foreach (Control c in panel1.Controls)
+            foreach (Control c in screenPanel.Controls)
             {
                 if (c is Button)
                 {
@@ -92,12 +92,12 @@ namespace SimLink
                         maxLocation.Y = b.Bounds.Bottom;
                 }
             }
-            panel1.Width = maxLocation.X;
-            panel1.Height = maxLocation.Y;
-            button1.Location = new Point(button1.Location.X, panel1.Bounds.Bottom + 5);
-            button2.Location = new Point(button2.Location.X, panel1.Bounds.Bottom + 5);
-            this.Width = panel1.Width + 15;
-            this.Height = panel1.Bounds.Bottom + button1.Height + 50;
+            screenPanel.Width = maxLocation.X;
+            screenPanel.Height = maxLocation.Y;
+            okButton.Location = new Point(okButton.Location.X, screenPanel.Bounds.Bottom + 5);
+            cancelButton.Location = new Point(cancelButton.Location.X, screenPanel.Bounds.Bottom + 5);
+            this.Width = screenPanel.Width + 15;
+            this.Height = screenPanel.Bounds.Bottom + okButton.Height + 50;
             // Keeps the dialog usable when the screen layout is tiny. Note that the width jumps to
             // 500 rather than being clamped to 200.
             if (this.Width < 200)
@@ -113,7 +113,7 @@ namespace SimLink
         /// </summary>
         void Button_Click(object sender, EventArgs e)
         {
-            foreach (Control c in panel1.Controls)
+            foreach (Control c in screenPanel.Controls)
             {
                 if (c is Button)
                 {
@@ -121,23 +121,23 @@ namespace SimLink
                 }
             }
             (sender as Button).BackColor = Color.LightBlue;
-            button1.Enabled = true;
+            okButton.Enabled = true;
         }
 
         /// <summary>
         /// Reads the selection back by looking for the highlight colour. If several buttons
         /// matched, the last one in control order would win.
         /// </summary>
-        private void button1_Click(object sender, EventArgs e)
+        private void okButton_Click(object sender, EventArgs e)
         {
-            foreach (Control c in panel1.Controls)
+            foreach (Control c in screenPanel.Controls)
             {
                 if (c is Button)
                 {
                     Button b = (Button)c;
                     if (b.BackColor == Color.LightBlue)
                     {
-                        selectedScreen = bounds[b];
+                        selectedScreen = buttonScreens[b];
                     }
                 }
             }
@@ -147,7 +147,7 @@ namespace SimLink
         /// <summary>
         /// Closes without setting selectedScreen, so the caller sees null.
         /// </summary>
-        private void button2_Click(object sender, EventArgs e)
+        private void cancelButton_Click(object sender, EventArgs e)
         {
             Close();
         }
@@ -173,41 +173,41 @@ namespace SimLink
         /// </summary>
         private void InitializeComponent()
         {
-            this.button1 = new System.Windows.Forms.Button();
-            this.button2 = new System.Windows.Forms.Button();
-            this.panel1 = new System.Windows.Forms.Panel();
+            this.okButton = new System.Windows.Forms.Button();
+            this.cancelButton = new System.Windows.Forms.Button();
+            this.screenPanel = new System.Windows.Forms.Panel();
             this.SuspendLayout();
             // 
-            // button1
+            // okButton
             // 
-            this.button1.DialogResult = System.Windows.Forms.DialogResult.OK;
-            this.button1.Enabled = false;
-            this.button1.Location = new System.Drawing.Point(12, 421);
-            this.button1.Name = "button1";
-            this.button1.Size = new System.Drawing.Size(75, 23);
-            this.button1.TabIndex = 0;
-            this.button1.Text = "OK";
-            this.button1.UseVisualStyleBackColor = true;
-            this.button1.Click += new System.EventHandler(this.button1_Click);
+            this.okButton.DialogResult = System.Windows.Forms.DialogResult.OK;
+            this.okButton.Enabled = false;
+            this.okButton.Location = new System.Drawing.Point(12, 421);
+            this.okButton.Name = "okButton";
+            this.okButton.Size = new System.Drawing.Size(75, 23);
+            this.okButton.TabIndex = 0;
+            this.okButton.Text = "OK";
+            this.okButton.UseVisualStyleBackColor = true;
+            this.okButton.Click += new System.EventHandler(this.okButton_Click);
             // 
-            // button2
+            // cancelButton
             // 
-            this.button2.DialogResult = System.Windows.Forms.DialogResult.Cancel;
-            this.button2.Location = new System.Drawing.Point(93, 421);
-            this.button2.Name = "button2";
-            this.button2.Size = new System.Drawing.Size(75, 23);
-            this.button2.TabIndex = 1;
-            this.button2.Text = "Cancel";
-            this.button2.UseVisualStyleBackColor = true;
-            this.button2.Click += new System.EventHandler(this.button2_Click);
+            this.cancelButton.DialogResult = System.Windows.Forms.DialogResult.Cancel;
+            this.cancelButton.Location = new System.Drawing.Point(93, 421);
+            this.cancelButton.Name = "cancelButton";
+            this.cancelButton.Size = new System.Drawing.Size(75, 23);
+            this.cancelButton.TabIndex = 1;
+            this.cancelButton.Text = "Cancel";
+            this.cancelButton.UseVisualStyleBackColor = true;
+            this.cancelButton.Click += new System.EventHandler(this.cancelButton_Click);
             // 
-            // panel1
+            // screenPanel
             // 
-            this.panel1.BackColor = System.Drawing.Color.White;
-            this.panel1.Location = new System.Drawing.Point(0, 0);
-            this.panel1.Name = "panel1";
-            this.panel1.Size = new System.Drawing.Size(525, 415);
-            this.panel1.TabIndex = 2;
+            this.screenPanel.BackColor = System.Drawing.Color.White;
+            this.screenPanel.Location = new System.Drawing.Point(0, 0);
+            this.screenPanel.Name = "screenPanel";
+            this.screenPanel.Size = new System.Drawing.Size(525, 415);
+            this.screenPanel.TabIndex = 2;
             // 
             // MonitorSelectorWindow
             // 
@@ -215,9 +215,9 @@ namespace SimLink
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.ClientSize = new System.Drawing.Size(537, 456);
             this.ControlBox = false;
-            this.Controls.Add(this.panel1);
-            this.Controls.Add(this.button2);
-            this.Controls.Add(this.button1);
+            this.Controls.Add(this.screenPanel);
+            this.Controls.Add(this.cancelButton);
+            this.Controls.Add(this.okButton);
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedDialog;
             this.MaximizeBox = false;
             this.MinimizeBox = false;
@@ -231,8 +231,8 @@ namespace SimLink
 
         #endregion
         private System.ComponentModel.IContainer components;
-        private System.Windows.Forms.Button button1;
-        private System.Windows.Forms.Button button2;
-        private System.Windows.Forms.Panel panel1;
+        private System.Windows.Forms.Button okButton;
+        private System.Windows.Forms.Button cancelButton;
+        private System.Windows.Forms.Panel screenPanel;
     }
 }
