@@ -56,9 +56,9 @@ namespace SimLink
                 {
                     using (Stream responseStream = httpResponse.GetResponseStream())
                     {
-                        using (StreamReader memStreamReader = new StreamReader(responseStream))
+                        using (StreamReader responseReader = new StreamReader(responseStream))
                         {
-                            streamingPort = int.Parse(memStreamReader.ReadToEnd());
+                            streamingPort = int.Parse(responseReader.ReadToEnd());
                         }
                     }
                 }
@@ -89,13 +89,12 @@ namespace SimLink
                     {
                         using (Stream responseStream = httpResponse.GetResponseStream())
                         {
-                            using (StreamReader memStreamReader = new StreamReader(responseStream))
+                            using (StreamReader responseReader = new StreamReader(responseStream))
                             {
-                                string json = memStreamReader.ReadToEnd();
+                                string json = responseReader.ReadToEnd();
                                 var serializer = new JavaScriptSerializer();
                                 object dict = serializer.DeserializeObject(json);
-                                Dictionary<string, object> theData = new Dictionary<string, object>();
-                                theData = (Dictionary<string, object>)dict;
+                                Dictionary<string, object> theData = (Dictionary<string, object>)dict;
                                 // The "data" value of the reply is kept as bname and is sent with
                                 // every later LogEvent.
                                 bname = theData["data"].ToString();
@@ -127,9 +126,9 @@ namespace SimLink
                     {
                         using (Stream responseStream = httpResponse.GetResponseStream())
                         {
-                            using (StreamReader memStreamReader = new StreamReader(responseStream))
+                            using (StreamReader responseReader = new StreamReader(responseStream))
                             {
-                                string stopRecordingStatus = memStreamReader.ReadToEnd();
+                                string stopRecordingStatus = responseReader.ReadToEnd();
                             }
                         }
                     }
@@ -151,16 +150,16 @@ namespace SimLink
                 if (ETCIPAddress != "")
                 {
 
-                    TimeSpan ts = DateTime.Now - this.startTime;
+                    TimeSpan elapsed = DateTime.Now - this.startTime;
                     // Whole seconds since StartRecording, with the fraction dropped. For example,
                     // 90.7 s becomes 90.
-                    int ets = (int)ts.TotalSeconds;
+                    int elapsedSeconds = (int)elapsed.TotalSeconds;
 
                     // Every manikin event uses the same fixed event and list ids, title, icon and
                     // colour. Only the text and timestamp change.
                     BRADATOEvent logEvent = new BRADATOEvent
                     {
-                        timestamp = (int)ets,
+                        timestamp = elapsedSeconds,
                         bname = this.bname,
                         eventDescription = text,
                         eventId = "15d74f0a-11b9-4d09-8ee2-1cb8dc926351",
@@ -190,9 +189,9 @@ namespace SimLink
                         {
                             using (Stream responseStream = httpResponse.GetResponseStream())
                             {
-                                using (StreamReader memStreamReader = new StreamReader(responseStream))
+                                using (StreamReader responseReader = new StreamReader(responseStream))
                                 {
-                                    string logEventStatus = memStreamReader.ReadToEnd();
+                                    string logEventStatus = responseReader.ReadToEnd();
                                 }
                             }
                         }

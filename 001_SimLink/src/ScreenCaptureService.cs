@@ -222,16 +222,16 @@ namespace SimLink
             {
                 return Address;
             }
-            List<string> url2 = Address.Split(':').ToList();
-            string Ip = url2.FirstOrDefault();
+            List<string> addressParts = Address.Split(':').ToList();
+            string ip = addressParts.FirstOrDefault();
             // Text without a colon gives last == first, so only an empty string or a trailing
             // colon yields null here.
-            string port = url2.LastOrDefault();
+            string port = addressParts.LastOrDefault();
             if (port == null || String.IsNullOrEmpty(port))
             {
                 return null;
             }
-            return Ip;
+            return ip;
         }
         public string GetFPS(ToggleSwitch FPSTS)
         {
