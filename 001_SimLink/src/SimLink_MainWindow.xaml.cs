@@ -186,8 +186,8 @@ namespace SimLink
                     {
                         gartaRelKey = Registry.CurrentUser.CreateSubKey("SOFTWARE\\GartaRel", true);
                     }
-                    string selectedMontior = gartaRelKey.GetValue("SelectedMonitor") as string;
-                    if (selectedMontior == null)
+                    string selectedMonitor = gartaRelKey.GetValue("SelectedMonitor") as string;
+                    if (selectedMonitor == null)
                     {
                         gartaRelKey.Close();
                         gartaRelKey = Registry.CurrentUser.OpenSubKey("SOFTWARE\\GartaRel", true);
@@ -197,7 +197,7 @@ namespace SimLink
                     {
                         foreach (Screen screen in Screen.AllScreens)
                         {
-                            if (screen.DeviceName == selectedMontior)
+                            if (screen.DeviceName == selectedMonitor)
                             {
                                 streamingScreen = screen;
                             }
@@ -816,7 +816,6 @@ namespace SimLink
         private void GOBtn_Click(object sender, RoutedEventArgs e)
         {
             string hostAddress = screenCaptureService.GetURL(BRADATOServerAddressTB.Text);
-            string BRADATOServerStreamingDestinationAddress = screenCaptureService.GetURL(BRADATOServerAddressTB.Text, true);
             bradatoService.ETCIPAddress = hostAddress ?? "";
 
             try
@@ -1305,50 +1304,50 @@ namespace SimLink
             if (drugs.Count > 0)
             {
                 XmlNode drugNode = drugs[0];
-                string doseUnitsNode = drugNode.Attributes.GetNamedItem("DoseAndUnit")?.Value;
-                string concentrationNode = drugNode.Attributes.GetNamedItem("ConcentrationAndUnit")?.Value;
-                string drugIdNode = drugNode.Attributes.GetNamedItem("DrugId")?.Value;
-                string routeNode = drugNode.Attributes.GetNamedItem("RouteEnumId")?.Value;
+                string doseAndUnit = drugNode.Attributes.GetNamedItem("DoseAndUnit")?.Value;
+                string concentrationAndUnit = drugNode.Attributes.GetNamedItem("ConcentrationAndUnit")?.Value;
+                string drugId = drugNode.Attributes.GetNamedItem("DrugId")?.Value;
+                string route = drugNode.Attributes.GetNamedItem("RouteEnumId")?.Value;
                 string action = "Unknown";
                 string drugName = "???";
 
                 // Drug ids are expected to carry the "Laerdal.Drug." prefix. For example
                 // "Laerdal.Drug.Adrenaline" gives the name "Adrenaline"; anything else is shown as
                 // "???".
-                if (drugIdNode == null || !drugIdNode.Contains("Laerdal.Drug."))
+                if (drugId == null || !drugId.Contains("Laerdal.Drug."))
                 {
-                    drugIdNode = "???";
+                    drugId = "???";
                 }
                 else
                 {
-                    drugName = drugIdNode?.Substring("Laerdal.Drug.".Length);
+                    drugName = drugId?.Substring("Laerdal.Drug.".Length);
                 }
-                if (doseUnitsNode == null)
+                if (doseAndUnit == null)
                 {
-                    doseUnitsNode = "???";
+                    doseAndUnit = "???";
                 }
-                if (concentrationNode == null)
+                if (concentrationAndUnit == null)
                 {
-                    concentrationNode = "???";
+                    concentrationAndUnit = "???";
                 }
-                if (routeNode == null)
+                if (route == null)
                 {
-                    routeNode = "???";
+                    route = "???";
                 }
 
-                if (routeNode == "BOLUS")
+                if (route == "BOLUS")
                 {
                     action = "IV/IO push with dose";
                 }
-                else if (routeNode == "ORAL")
+                else if (route == "ORAL")
                 {
                     action = "Tablet with dose";
                 }
-                else if (routeNode == "MEDICINE_INFUSION")
+                else if (route == "MEDICINE_INFUSION")
                 {
                     action = "IV infusion pump started with rate";
                 }
-                else if (routeNode == "SPRAY")
+                else if (route == "SPRAY")
                 {
                     action = "Spray with dose";
                 }
@@ -1416,7 +1415,7 @@ namespace SimLink
                 // attributes but not returned.
                 eventText = Translation.TranslateDrug(drugEvent);
 
-                string logText = drugName + ", " + concentrationNode + ", " + action + doseUnitsNode;
+                string logText = drugName + ", " + concentrationAndUnit + ", " + action + doseAndUnit;
 
                 return true;
             }
@@ -1424,11 +1423,11 @@ namespace SimLink
             XmlNodeList comments = doc.GetElementsByTagName("Comment");
             if (comments.Count > 0)
             {
-                string commentNode = comments[0].InnerText;
-                if (commentNode == null)
+                string comment = comments[0].InnerText;
+                if (comment == null)
                     return false;
 
-                eventText = commentNode;
+                eventText = comment;
 
                 return true;
             }
@@ -1502,9 +1501,9 @@ namespace SimLink
                         int i = front.IndexOf(param);
                         if (i != -1)
                         {
-                            string tmp = front.Substring(0, i);
-                            string bac = front.Substring(i + param.Length);
-                            front = tmp + keyValue.Value + bac;
+                            string before = front.Substring(0, i);
+                            string after = front.Substring(i + param.Length);
+                            front = before + keyValue.Value + after;
                         }
                     }
                     messageText = front;
