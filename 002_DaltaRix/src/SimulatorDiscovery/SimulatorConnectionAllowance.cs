@@ -90,9 +90,9 @@ namespace DaltaRix.SimulatorDiscovery
             Version clientHighedVersion = new Version(10, 0);
             try
             {
-                var fvi = Assembly.GetAssembly(typeof(AliveData)).Location;
-                Version tmp = Version.Parse(FileVersionInfo.GetVersionInfo(fvi).FileVersion);
-                clientHighedVersion = new Version(tmp.Major, tmp.Minor);
+                var location = Assembly.GetAssembly(typeof(AliveData)).Location;
+                Version fileVersion = Version.Parse(FileVersionInfo.GetVersionInfo(location).FileVersion);
+                clientHighedVersion = new Version(fileVersion.Major, fileVersion.Minor);
             }
             catch (Exception ex)
             {
@@ -108,9 +108,9 @@ namespace DaltaRix.SimulatorDiscovery
             (Version oldestVersion, Version currentVersion, Version clientHighedVersion) = GetRecommendedVersion(serverType);
 
             Version localProtocolVersion = GetLocalProtocolVersion();
-            var v1 = Version.TryParse(appVersion, out var app) ? app : new Version(0, 0, 0, 0);
-            var v2 = Version.TryParse(protocolVersion, out var protocol) ? protocol : new Version(0, 0, 0, 0);
-            if (SimulatorDiscoveryManager.CheckServerVersionAccess(oldestVersion, clientHighedVersion, currentVersion, localProtocolVersion, v1, v2, out bool? isClientUpgradeable) is SimulatorDiscoveryManager.VersionDifference.Major)
+            var serverAppVersion = Version.TryParse(appVersion, out var app) ? app : new Version(0, 0, 0, 0);
+            var serverProtocolVersion = Version.TryParse(protocolVersion, out var protocol) ? protocol : new Version(0, 0, 0, 0);
+            if (SimulatorDiscoveryManager.CheckServerVersionAccess(oldestVersion, clientHighedVersion, currentVersion, localProtocolVersion, serverAppVersion, serverProtocolVersion, out bool? isClientUpgradeable) is SimulatorDiscoveryManager.VersionDifference.Major)
             {
                 // The format text receives the nullable upgradeability flag, which is empty when
                 // null.
