@@ -13,7 +13,7 @@ using Lleap.Ui.Base.Bases;
 using Lleap.Ui.Base.Tools;
 using MDNSServices;
 using NetDataLib;
-using NetworkInformation = System.Net.NetworkInformation.NetworkInterfaceType;
+using NetworkInterfaceType = System.Net.NetworkInformation.NetworkInterfaceType;
 using UnifiedTranslation;
 
 namespace DaltaRix.SimulatorDiscovery
@@ -122,16 +122,16 @@ namespace DaltaRix.SimulatorDiscovery
             foreach (var otherLoc in other.IPLocations)
             {
                 // Set to true when the address is already known; such addresses are skipped.
-                bool isNew = false;
+                bool isKnown = false;
                 foreach (var loc in IPLocations)
                 {
                     if (otherLoc.IPAddress.ToString() == loc.IPAddress.ToString())
                     {
-                        isNew = true;
+                        isKnown = true;
                         break;
                     }
                 }
-                if (!isNew)
+                if (!isKnown)
                 {
                     if ((DateTime.Now - otherLoc.LastObserved).TotalSeconds < 15)
                     {
@@ -861,8 +861,8 @@ namespace DaltaRix.SimulatorDiscovery
         {
             var timeout = Tools.Tools.GetIntSetting("pingMaxTimeout", 2000);
             var ips = new List<IPAddress> { ip };
-            var returnList = NetworkTools.PingToFindBestIP(timeout, ips);
-            return returnList != null;
+            var answeringAddress = NetworkTools.PingToFindBestIP(timeout, ips);
+            return answeringAddress != null;
         }
 
         /// <summary>
@@ -879,7 +879,7 @@ namespace DaltaRix.SimulatorDiscovery
 
             foreach (var addr in IPLocations)
             {
-                if (addr.NetworkInterface != null && addr.NetworkInterface.NetworkInterfaceType == NetworkInformation.Wireless80211)
+                if (addr.NetworkInterface != null && addr.NetworkInterface.NetworkInterfaceType == NetworkInterfaceType.Wireless80211)
                 {
                     wirelessAddresses.Add(addr.IPAddress);
                 }
@@ -1000,7 +1000,7 @@ namespace DaltaRix.SimulatorDiscovery
             string reason;
             CanConnect = SimulatorConnectionAllowance.MayConnect(Tools.Tools.IsPatientMonitor, 
                                                                  !SimulatorDiscoveryManager.HasNoLicense, 
-                                                                 !IsRealManikin, (UsedServer) (IsSimPadLinkBox ? 1 : 0), 
+                                                                 !IsRealManikin, IsSimPadLinkBox ? UsedServer.McbApp : UsedServer.RiApp, 
                                                                  ApplicationVersion,
                                                                  ProtocolVersion,
                                                                  out reason);
