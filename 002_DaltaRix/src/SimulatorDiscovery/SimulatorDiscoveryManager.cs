@@ -414,7 +414,7 @@ namespace DaltaRix.SimulatorDiscovery
                 {
                     // These are BLE devices that are not Linkbox Plus. 
                     // Linkbox Plus needs to be detected by MDNS
-                    if ((int) bleDevice.ProductID != 0x000f0000)
+                    if (bleDevice.ProductID != BLEDevice.BluetoothProductID.LinkboxPlus)
                     {
                         var sim = new Simulator
                         {
@@ -948,10 +948,10 @@ namespace DaltaRix.SimulatorDiscovery
                         {
                             if (registryKeyXp != null)
                             {
-                                object obj7 = registryKeyXp.GetValue("Version", null);
-                                if (obj7 != null)
+                                object objXp = registryKeyXp.GetValue("Version", null);
+                                if (objXp != null)
                                 {
-                                    string str = obj7 as string;
+                                    string str = objXp as string;
                                     foundWinXp = new Version(str);
                                 }
                             }
@@ -1085,7 +1085,7 @@ namespace DaltaRix.SimulatorDiscovery
                 {
                     IPLocations = new List<MDNSServiceItemLocation>
                     {
-                        new MDNSServiceItemLocation(System.Net.IPAddress.Parse(aliveData.mIP), (NetworkInterface)null)
+                        new MDNSServiceItemLocation(System.Net.IPAddress.Parse(aliveData.mIP), null)
                     },
                     IP = aliveData.mIP,
                     InterfaceIndex = 1001,
@@ -1884,17 +1884,17 @@ namespace DaltaRix.SimulatorDiscovery
             else
             {
                 // Search again to find the Sim that is already started on LB and not yet on LB SE whose IP address is unknown yet
-                var d = new SimulatorDiscoveryManager(true);
-                d.StartBonjourOnly();
+                var discovery = new SimulatorDiscoveryManager(true);
+                discovery.StartBonjourOnly();
                 Thread.Sleep(1000);
                 var returnIndex = 0;
                 var foundAlternative = -1;
-                var simulators = d.Simulators;
+                var simulators = discovery.Simulators;
                 foreach (Simulator s in simulators)
                 {
                     if (s.IP == currentSim.IP) // They are the same
                     {
-                        d.StopBonjourOnly();
+                        discovery.StopBonjourOnly();
                         return currentSim; // No changes
                     }
                     else if (s.Name == currentSim.Name && s.ManikinType == currentSim.ManikinType)
@@ -1904,7 +1904,7 @@ namespace DaltaRix.SimulatorDiscovery
                     }
                     returnIndex++;
                 }
-                d.StopBonjourOnly();
+                discovery.StopBonjourOnly();
                 if (foundAlternative > -1)
                 {
                     return simulators[foundAlternative];
