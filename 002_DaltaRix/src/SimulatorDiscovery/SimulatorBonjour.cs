@@ -116,20 +116,20 @@ namespace DaltaRix.SimulatorDiscovery
                     foreach (var itm in list)
                     {
 
-                        var x = new MDNSServiceItem(itm.fullName, itm.hostName, 0, itm.port, itm.txtRecord);
+                        var serviceItem = new MDNSServiceItem(itm.fullName, itm.hostName, 0, itm.port, itm.txtRecord);
                         foreach (var ip in itm.ipList)
                         {
                             // IPAddress.Parse throws on a malformed address, which ends this tick.
-                            x.AddOrUpdateAddress(new MDNSServiceItemLocation(System.Net.IPAddress.Parse(ip), null));
+                            serviceItem.AddOrUpdateAddress(new MDNSServiceItemLocation(System.Net.IPAddress.Parse(ip), null));
                         }
-                        if (x.Addresses.Count == 0)
+                        if (serviceItem.Addresses.Count == 0)
                         {
                             // there is no IP address; ignoring
                             Tools.Log.Info("Skipping {0} because there is no IP address yet", itm.hostName);
                             continue;
                         }
                         // Keyed by full name; a later duplicate replaces an earlier one.
-                        _list[itm.fullName] = x;
+                        _list[itm.fullName] = serviceItem;
                     }
                 }
 
