@@ -112,8 +112,8 @@ namespace DaltaRix.SimulatorDiscovery.SimulatorMeta
 
             var simulatorMetaInformation = new SimulatorMetaInformation()
             {
-                ApplicationVersion = riAppVersion?.ToString(),
-                ProtocolVersion = riAppProtocolVersion?.ToString(),
+                ApplicationVersion = riAppVersion,
+                ProtocolVersion = riAppProtocolVersion,
                 ManikinType = manikinTypeEnum,
                 ServerType = forMcbAppImplementation ? UsedServer.McbApp : UsedServer.RiApp,
                 IsVirtual = (isVirtualSuccess == false && forMcbAppImplementation == false) ? (bool?)null : (isVirtual || forMcbAppImplementation) // null means unknown, false means real manikin (or simulate for mcbapp), true means virtual manikin (or simulate for mcbapp)

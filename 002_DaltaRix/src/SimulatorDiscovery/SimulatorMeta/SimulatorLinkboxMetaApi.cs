@@ -119,7 +119,7 @@ namespace DaltaRix.SimulatorDiscovery.SimulatorMeta
                             ApplicationVersion = applicationVersion.ToString(),
                             IsVirtual = false,
                             ManikinType = manikinTypeEnum,
-                            ProtocolVersion = protocolVersionRaw.ToString(),
+                            ProtocolVersion = protocolVersionRaw,
                             ServerType = UsedServer.McbApp
                         };
 
@@ -185,7 +185,7 @@ namespace DaltaRix.SimulatorDiscovery.SimulatorMeta
                     ApplicationVersion = applicationVersion.ToString(),
                     IsVirtual = false,
                     ManikinType = manikinTypeEnum,
-                    ProtocolVersion = protocolVersionRaw.ToString(),
+                    ProtocolVersion = protocolVersionRaw,
                     ServerType = UsedServer.McbApp
                 };
 
