@@ -113,13 +113,13 @@ namespace DaltaRix.SimulatorDiscovery
 
                         // Reads every byte of the payload but keeps only the first as the manikin
                         // type; an empty payload leaves the type at 0.
-                        for (var i = 0; i < (long)reader.UnconsumedBufferLength; i++)
+                        for (var i = 0; i < reader.UnconsumedBufferLength; i++)
                         {
                             var data = reader.ReadByte();
 
                             if (i == 0)
                             {
-                                manikinType = (int)data;
+                                manikinType = data;
                             }
                         }
 
@@ -145,7 +145,7 @@ namespace DaltaRix.SimulatorDiscovery
                                 // advertisements from one manikin replace the entry and refresh
                                 // its name and signal strength rather than adding duplicates.
                                 manikinFound.ManikinBtHwId = UInt64.Parse(eventArgs.BluetoothAddress.ToString());
-                                manikinFound.ManikinTypeId = Int32.Parse(manikinType.ToString());
+                                manikinFound.ManikinTypeId = manikinType;
                                 // Raw RSSI in dBm, usually negative, for example -60.
                                 manikinFound.SignalStrength = Int32.Parse(eventArgs.RawSignalStrengthInDBm.ToString()); 
 
