@@ -218,28 +218,28 @@ namespace DaltaRix.Startup
 					// already have cleared the value.
 					if (autoStartManikin.HasValue)
 					{
-						foreach (var vsimil in this.VirtualSimulatorsLeft)
+						foreach (var virtualSim in this.VirtualSimulatorsLeft)
 						{
-							if (vsimil.ManikinType == autoStartManikin.Value)
+							if (virtualSim.ManikinType == autoStartManikin.Value)
 							{
 								// Stop any autoStart action
 								autoStartManikin = null;
 
 								// The value is cleared before selecting, so returning to this step
 								// does not auto-start it a second time.
-								SelectEvent(vsimil);
+								SelectEvent(virtualSim);
 								return;
 							}
 						}
 
-						foreach (var vsimil in this.VirtualSimulatorsRight)
+						foreach (var virtualSim in this.VirtualSimulatorsRight)
 						{
-							if (vsimil.ManikinType == autoStartManikin.Value)
+							if (virtualSim.ManikinType == autoStartManikin.Value)
 							{
 								// Stop any autoStart action
 								autoStartManikin = null;
 
-								SelectEvent(vsimil);
+								SelectEvent(virtualSim);
 								return;
 							}
 						}
