@@ -118,8 +118,8 @@ namespace DaltaRix.Startup
             {
                 infos.Add("");
                 infos.Add("   " + string.Format("{0}, {1}, {2}",  ni.NetworkInterfaceType, ni.Description, ni.Id));
-                var pr = NetworkTools.GetIPv4PropFromInterface(ni);
-                if (pr == null)
+                var ipv4Properties = NetworkTools.GetIPv4PropFromInterface(ni);
+                if (ipv4Properties == null)
                 {
                     infos.Add("   skipped since not IPv4");
                     continue;
@@ -133,7 +133,7 @@ namespace DaltaRix.Startup
                     }
                     
                     infos.Add("   " + string.Format("Index: {0}, APIPAact: {1}, APIPAenab: {2}, DHCP: {3}",
-                        pr.Index, pr.IsAutomaticPrivateAddressingActive, pr.IsAutomaticPrivateAddressingEnabled, pr.IsDhcpEnabled)); 
+                        ipv4Properties.Index, ipv4Properties.IsAutomaticPrivateAddressingActive, ipv4Properties.IsAutomaticPrivateAddressingEnabled, ipv4Properties.IsDhcpEnabled)); 
                 }
             }
             Log.Info(string.Join("\n", infos.ToArray()));
