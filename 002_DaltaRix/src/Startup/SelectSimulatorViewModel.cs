@@ -875,14 +875,14 @@ namespace DaltaRix.Startup
 			Tools.Tools.UpdateUICulture();
 
 			bool hasConnectedWifi = false;
-			var flag = DaltaRix.Wlan.WlanNetworkStatusFlags.None;
+			var statusFlags = DaltaRix.Wlan.WlanNetworkStatusFlags.None;
 
 			try
 			{
 				using (var list = WlanFactory.CreateWlanNetworkList())
 				{
-					var network = list.GetAvailableNetworks(out flag).ToList();
-					foreach (var wlanNetwork in network)
+					var networks = list.GetAvailableNetworks(out statusFlags).ToList();
+					foreach (var wlanNetwork in networks)
 					{
 						if (wlanNetwork.IsConnected)
 						{
@@ -1043,10 +1043,10 @@ namespace DaltaRix.Startup
 		{
 			using (var list = WlanFactory.CreateWlanNetworkList())
 			{
-				var flag = WlanNetworkStatusFlags.None;
+				var statusFlags = WlanNetworkStatusFlags.None;
 				try
 				{
-					foreach (var wlanNetwork in list.GetAvailableNetworks(out flag))
+					foreach (var wlanNetwork in list.GetAvailableNetworks(out statusFlags))
 					{
 						if (wlanNetwork.IsConnected)
 						{
