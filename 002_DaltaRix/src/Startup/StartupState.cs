@@ -130,16 +130,16 @@ namespace DaltaRix.Startup
             // First try to load with the current version of app.config and fail silently
             try
             {
-                // sn keeps the text read before the rewrite below, so later steps still see the
+                // stateXml keeps the text read before the rewrite below, so later steps still see the
                 // stored simulator unless automatic connection is disabled.
-                var sn = DaltaRixSettings.Default.StartupState;
+                var stateXml = DaltaRixSettings.Default.StartupState;
 
                 if(DaltaRixSettings.Default.StartupState != null)
                 {
                     try
                     {
                         XmlSerializer serializer = new XmlSerializer(typeof(StartupState));
-                        var desialized = serializer.Deserialize(new MemoryStream(Encoding.UTF8.GetBytes(sn))) as StartupState;
+                        var desialized = serializer.Deserialize(new MemoryStream(Encoding.UTF8.GetBytes(stateXml))) as StartupState;
                         // The stored copy is rewritten without the simulator and with the flags
                         // cleared, so a crash mid-session cannot reconnect on the next start.
                         desialized.Simulator = null;
@@ -241,7 +241,7 @@ namespace DaltaRix.Startup
                 // it is not obvious on surface what has beed done to break connection funktion
                 if (avoidAutomaticConnectionRegistry)
                 {
-                    // Automatic connection is suppressed by stripping the simulator from sn,
+                    // Automatic connection is suppressed by stripping the simulator from stateXml,
                     // unless a "Connect:" argument on the command line asks for a connection
                     // explicitly.
                     if (!Environment.CommandLine.Contains("Connect:"))
@@ -249,7 +249,7 @@ namespace DaltaRix.Startup
                         try
                         {
                             XmlSerializer serializer = new XmlSerializer(typeof(StartupState));
-                            var desialized = serializer.Deserialize(new MemoryStream(Encoding.UTF8.GetBytes(sn))) as StartupState;
+                            var desialized = serializer.Deserialize(new MemoryStream(Encoding.UTF8.GetBytes(stateXml))) as StartupState;
                             desialized.Simulator = null;
                             desialized.SimulatorConnected = false;
                             desialized.DebriefingConnected = false;
@@ -257,7 +257,7 @@ namespace DaltaRix.Startup
                             desialized.AppStarted = false;
                             var stream = new MemoryStream();
                             serializer.Serialize(stream, desialized);
-                            sn = Encoding.UTF8.GetString(stream.ToArray());
+                            stateXml = Encoding.UTF8.GetString(stream.ToArray());
                         }
                         catch
                         {
@@ -273,18 +273,16 @@ namespace DaltaRix.Startup
                 {
                     // Bug #34356 - PC Instructor generates exception
                     var bonname = HostNameInfo.GetBonjourAndAliveDataName();
-                    var state = new StartupState    
+                    return new StartupState
                     {
                         Simulator = new Simulator { Host = bonname },
                         Debriefing = new Debriefing { IsEnabled = true, Name = bonname }
                     };
-
-                    return state;
                 }
 
-                if(!string.IsNullOrEmpty(sn))
+                if(!string.IsNullOrEmpty(stateXml))
                 {
-                    var state = Tools.Tools.FromXml<StartupState>(sn);
+                    var state = Tools.Tools.FromXml<StartupState>(stateXml);
                     state.SimulatorConnected = false;
                     state.DebriefingConnected = false;
                     state.Ongoing = false;
