@@ -85,35 +85,35 @@ namespace DaltaRix.Startup.DeviceSetup
         /// </summary>
         public int GetSortingPoints()
         {
-            int num = 0;
+            int points = 0;
             if (Simulator == null)
             {
-                num += 100000;
+                points += 100000;
             }
             else
             {
                 if (Simulator.IsVirtual)
                 {
-                    num += 1000;
+                    points += 1000;
                 }
 
                 if (!IsRunning)
                 {
-                    num += 10;
+                    points += 10;
                 }
 
                 if (InUse)
                 {
-                    num += 100;
+                    points += 100;
                 }
             }
 
             if (IsVirtualStarter)
             {
-                num += 10000;
+                points += 10000;
             }
 
-            return num;
+            return points;
         }
 
         public string ConnectionModeText
