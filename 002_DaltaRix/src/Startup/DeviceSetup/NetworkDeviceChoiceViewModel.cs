@@ -76,8 +76,8 @@ namespace DaltaRix.Startup.DeviceSetup
 
                     // Connection is first handed to an external helper process; when it cannot
                     // start, the in-process BeginConnect path is used.
-                    Process initProcess = SelectSimulatorViewModel.WlanSelect("\"/select:" + value.Network.Name + "\"");
-                    if (initProcess != null)
+                    Process selectorProcess = SelectSimulatorViewModel.WlanSelect("\"/select:" + value.Network.Name + "\"");
+                    if (selectorProcess != null)
                     {
                         new System.Threading.Tasks.Task(() =>
                         {
@@ -86,8 +86,8 @@ namespace DaltaRix.Startup.DeviceSetup
                                 // Runs on a worker task so waiting for the process does not block
                                 // the UI; the connecting flag is cleared before Tick, because Tick
                                 // returns early while it is set.
-                                initProcess.WaitForExit();
-                                initProcess.Dispose();
+                                selectorProcess.WaitForExit();
+                                selectorProcess.Dispose();
 
                                 lock (_isPerformingConnectionLock)
                                 {
