@@ -6,7 +6,6 @@ using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Input;
-using DaltaRix.Tools;
 using Lleap.Ui.Base.Bases.Windows;
 
 namespace DaltaRix.Startup.DeviceSetup
