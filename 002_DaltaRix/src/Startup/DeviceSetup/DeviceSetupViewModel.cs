@@ -538,8 +538,7 @@ namespace DaltaRix.Startup.DeviceSetup
 
         private string GetOwnId()
         {
-            string theHost = "localhost";
-            return Dns.GetHostEntry(theHost).HostName + " " + Process.GetCurrentProcess().Id.ToString();
+            return Dns.GetHostEntry("localhost").HostName + " " + Process.GetCurrentProcess().Id.ToString();
         }
 
         /// <summary>
