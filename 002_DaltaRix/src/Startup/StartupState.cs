@@ -139,16 +139,16 @@ namespace DaltaRix.Startup
                     try
                     {
                         XmlSerializer serializer = new XmlSerializer(typeof(StartupState));
-                        var desialized = serializer.Deserialize(new MemoryStream(Encoding.UTF8.GetBytes(stateXml))) as StartupState;
+                        var deserialized = serializer.Deserialize(new MemoryStream(Encoding.UTF8.GetBytes(stateXml))) as StartupState;
                         // The stored copy is rewritten without the simulator and with the flags
                         // cleared, so a crash mid-session cannot reconnect on the next start.
-                        desialized.Simulator = null;
-                        desialized.SimulatorConnected = false;
-                        desialized.DebriefingConnected = false;
-                        desialized.Ongoing = false;
-                        desialized.AppStarted = false;
+                        deserialized.Simulator = null;
+                        deserialized.SimulatorConnected = false;
+                        deserialized.DebriefingConnected = false;
+                        deserialized.Ongoing = false;
+                        deserialized.AppStarted = false;
                         var stream = new MemoryStream();
-                        serializer.Serialize(stream, desialized);
+                        serializer.Serialize(stream, deserialized);
                         DaltaRixSettings.Default.StartupState = Encoding.UTF8.GetString(stream.ToArray());
                     }
                     catch 
@@ -249,14 +249,14 @@ namespace DaltaRix.Startup
                         try
                         {
                             XmlSerializer serializer = new XmlSerializer(typeof(StartupState));
-                            var desialized = serializer.Deserialize(new MemoryStream(Encoding.UTF8.GetBytes(stateXml))) as StartupState;
-                            desialized.Simulator = null;
-                            desialized.SimulatorConnected = false;
-                            desialized.DebriefingConnected = false;
-                            desialized.Ongoing = false;
-                            desialized.AppStarted = false;
+                            var deserialized = serializer.Deserialize(new MemoryStream(Encoding.UTF8.GetBytes(stateXml))) as StartupState;
+                            deserialized.Simulator = null;
+                            deserialized.SimulatorConnected = false;
+                            deserialized.DebriefingConnected = false;
+                            deserialized.Ongoing = false;
+                            deserialized.AppStarted = false;
                             var stream = new MemoryStream();
-                            serializer.Serialize(stream, desialized);
+                            serializer.Serialize(stream, deserialized);
                             stateXml = Encoding.UTF8.GetString(stream.ToArray());
                         }
                         catch
