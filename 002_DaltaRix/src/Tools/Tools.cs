@@ -152,7 +152,7 @@ namespace DaltaRix.Tools
             data = null;
             try
             {
-                MemoryStream data2 = new MemoryStream();
+                MemoryStream memoryStream = new MemoryStream();
                 // A missing file returns false with data left null, as does any read error.
                 if (!File.Exists(path)) return false;
                 using (FileStream stream = new FileStream(path, FileMode.Open, FileAccess.Read))
@@ -162,11 +162,11 @@ namespace DaltaRix.Tools
                     int read = stream.Read(buffer, 0, buffer.Length);
                     while (read > 0)
                     {
-                        data2.Write(buffer, 0, read);
+                        memoryStream.Write(buffer, 0, read);
                         read = stream.Read(buffer, 0, buffer.Length);
                     }
                 }
-                data = data2.ToArray();
+                data = memoryStream.ToArray();
             }
             catch (Exception) { return false; }
             return true;
@@ -623,12 +623,12 @@ namespace DaltaRix.Tools
                         var assembly = System.Reflection.Assembly.LoadFrom(dllFile);
                         if (assembly != null)
                         {
-                            var enumTypeName = assembly.GetType(typeName);
+                            var foundType = assembly.GetType(typeName);
                             // A match needs both a non-null GetType result and a full name equal
                             // to typeName.
-                            if (enumTypeName != null && enumTypeName.FullName.Equals(typeName))
+                            if (foundType != null && foundType.FullName.Equals(typeName))
                             {
-                                enumType = enumTypeName;
+                                enumType = foundType;
                                 _enumTypeMap[typeName] = enumType;
                                 break;
                             }
@@ -647,10 +647,10 @@ namespace DaltaRix.Tools
             {
                 // Enum.ToObject accepts values with no named member. ToString then returns the
                 // number as text.
-                object temp = Enum.ToObject(enumType, value);
-                if (temp != null)
+                object enumValue = Enum.ToObject(enumType, value);
+                if (enumValue != null)
                 {
-                    return temp.ToString();
+                    return enumValue.ToString();
                 }
 
             }
