@@ -347,9 +347,6 @@ namespace DaltaRix.Tools
 
             XmlAttributeOverrides xmlAttributeOverrides = new XmlAttributeOverrides();
 
-            XmlAttributes attrs1 = new XmlAttributes();
-            attrs1.XmlIgnore = true;
-
             // The overrides object is empty, so serialization follows the type's own attributes.
             XmlSerializer serializer = new XmlSerializer(typeof(T), xmlAttributeOverrides);
 
@@ -962,7 +959,7 @@ namespace DaltaRix.Tools
             }
 
             // Nice exceptions for simmom and simman3g in which we have special cases
-            ManikinNameEnum manikin = (ManikinNameEnum)simulator.ManikinType;
+            ManikinNameEnum manikin = simulator.ManikinType;
             if (Startup.ManikinNameLists.SimMomSimulators.Contains(manikin)
                 || Startup.ManikinNameLists.SimMan3GSimulators.Contains(manikin))
             {
