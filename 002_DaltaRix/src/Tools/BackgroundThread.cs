@@ -80,9 +80,9 @@ namespace DaltaRix.Tools
 			Cancel();
 		}
 
-		private void RunOnUIThead(Action<bool, Exception> action, bool canceled, Exception ex)
+		private void RunOnUIThread(Action<bool, Exception> action, bool canceled, Exception ex)
 		{
-			Tools.RunOnUIThead(action, canceled, ex);
+			Tools.RunOnUIThread(action, canceled, ex);
 		}
 
 		private void Run()
@@ -93,7 +93,7 @@ namespace DaltaRix.Tools
 			{
 				WorkerItem workerItem = null;
 				bool canceled = false;
-				Exception exException = null;
+				Exception workerException = null;
 
 				try
 				{
@@ -130,7 +130,7 @@ namespace DaltaRix.Tools
 				}
 				catch (Exception ex)
 				{
-					exException = ex;
+					workerException = ex;
 					Log.Info(ex, "BackgroundThread.Run() exception in worker function");
 				}
 
@@ -141,7 +141,7 @@ namespace DaltaRix.Tools
 					IsRunning = false;
 					if (workerItem != null && workerItem.Done != null)
 					{
-						RunOnUIThead(workerItem.Done, canceled, exException);
+						RunOnUIThread(workerItem.Done, canceled, workerException);
 					}
 				}
 				catch (Exception ex)

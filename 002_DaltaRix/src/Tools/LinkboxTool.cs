@@ -8,7 +8,7 @@ namespace DaltaRix.Tools
     {
         private string _path;
         private bool _stayingAlive = false;
-        private object excecutionLock = new object();
+        private object executionLock = new object();
 
         public LinkboxTool()
         {
@@ -133,7 +133,7 @@ namespace DaltaRix.Tools
             {
                 // Serializes helper runs from this instance, so only one thread starts a process
                 // at a time.
-                lock (excecutionLock)
+                lock (executionLock)
                 {
                     bool wait;
                     // Loops until no other linkbox-tool process has this ip in its arguments.

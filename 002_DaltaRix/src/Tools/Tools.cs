@@ -882,7 +882,7 @@ namespace DaltaRix.Tools
             }
         }
 
-        public static void RunOnUIThead<T>(Action<T> action, params object[] args)
+        public static void RunOnUIThread<T>(Action<T> action, params object[] args)
         {
             if (WindowDispatcher != null && action != null)
             {
@@ -894,7 +894,7 @@ namespace DaltaRix.Tools
             }
         }
 
-        public static void RunOnUIThead<T, U>(Action<T, U> action, params object[] args)
+        public static void RunOnUIThread<T, U>(Action<T, U> action, params object[] args)
         {
             if (WindowDispatcher != null && action != null)
             {
